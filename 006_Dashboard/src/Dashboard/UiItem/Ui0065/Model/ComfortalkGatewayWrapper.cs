@@ -1,0 +1,23 @@
+using System;
+using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface;
+using MvvmCommon;
+using Dashboard.UiItem.Ui0066.Model;
+
+namespace Dashboard.UiItem.Ui0065.Model
+{
+    class ComfortalkGatewayWrapper
+    {
+        private static Lazy<ComfortalkGateway> _instance = new Lazy<ComfortalkGateway>(() => ComfortalkGateway.GetInstance());
+        public static ComfortalkGateway GetInstance()
+        {
+            return _instance.Value;
+        }
+
+        public static System.Collections.Generic.Dictionary<Function, bool?> Capability { get; private set; } = new System.Collections.Generic.Dictionary<Function, bool?>
+        {
+            { Function.BlurCorrection, null },
+            { Function.LightCorrection, null },
+            { Function.FaceFraming, null }
+        };
+    }
+}

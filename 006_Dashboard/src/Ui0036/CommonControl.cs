@@ -1,0 +1,75 @@
+using Dashboard;
+using System.Windows;
+using System.Windows.Controls;
+
+using Lorvolin.BasicUi;
+using Lorvolin.BasicUi.Model;
+using Lorvolin.BasicUi.Commons;
+using System.IO;
+
+namespace Ui0036 {
+	/// <summary>
+	/// This class holds data which is available from DLL project.
+	/// This class is required to be public class
+	/// </summary>
+	public class CommonControl: ICommonControl
+	{
+		private InfoXmlSerializerUiItemModel _Items;
+		private string _ItemName;
+		private string _DllControlPath;
+		private ItemButtonDataCotext _ItemButtonBinding;
+		private DashboardDateContext _DashboardDataContext;
+
+		public CommonControl(InfoXmlSerializerUiItemModel ui)
+		{
+			this._Items = ui;
+		}
+
+		public bool Load(ref DashboardDateContext aDashboardDataContext)
+		{
+
+			//Dashboard data context global
+			this._DashboardDataContext = aDashboardDataContext;
+
+			this._ItemName = Dashboard.Properties.Resources.UI0036_ItemName;
+
+			//user control folder path
+			string dllFileName = (this.ToString().Split('.'))[0];
+			this._DllControlPath = Path.Combine(this._DashboardDataContext.ControlFolderPath, dllFileName);
+
+
+
+            // check the exist setpcinfo application file
+            if (!Ui0036Func.IsExistExecAppFile()) {
+                return false;
+            }
+
+			return true;
+		}
+
+		public object Items()
+		{
+			return _Items;
+		}
+
+		public string ItemName()
+		{
+			return _ItemName;
+		}
+
+		public string DllControlPath()
+		{
+			return _DllControlPath;
+		}
+
+		public DashboardDateContext GetDashboardDataContext()
+		{
+			return _DashboardDataContext;
+		}
+
+		public ItemButtonDataCotext GetItemButtonDataContext()
+		{
+			return _ItemButtonBinding;
+		}
+	}
+}
