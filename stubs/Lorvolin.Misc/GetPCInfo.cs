@@ -80,14 +80,14 @@ namespace Dashboard.UiItem.Ui0063.PCInfo
         }
 
         /// <summary>
-        /// The product name of the running Windows and its version.
+        /// The product name of the running Windows, and its version and build.
         /// </summary>
         public static (bool, string, string) GetOSInfo()
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion"))
             {
                 string name = key?.GetValue("ProductName") as string;
-                return (name != null, name, Environment.OSVersion.Version.ToString());
+                return (name != null, name, string.Format("{0} ({1}.{2})", key?.GetValue("DisplayVersion"), key?.GetValue("CurrentBuild"), key?.GetValue("UBR")));
             }
         }
 
