@@ -12,13 +12,13 @@ namespace Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface
         private static Lazy<IComfortalkGateway> _instance = new Lazy<IComfortalkGateway>(() => new ComfortalkGateway());
         public static Dictionary<Function, bool?> Capability { get; private set; } = new Dictionary<Function, bool?>()
         {
-            { Function.AUDIO_INTERNAL_MIC_EFFECT, null },
-            { Function.AUDIO_INTERNAL_MIC_NOISE_CANCEL, null },
-            { Function.AUDIO_INTERNAL_SPK_NOISE_CANCEL, null },
-            { Function.AUDIO_INTERNAL_SPK_EQUALIZER, null },
-            { Function.VIDEO_CAMERA_SETTING_BLUR, null },
-            { Function.VIDEO_CAMERA_SETTING_BRIGHTNESS_CORRECTION, null },
-            { Function.VIDEO_CAMERA_SETTING_FACE_FRAMING, null },
+            { Function.InternalMicEffect, null },
+            { Function.InternalMicNoiseCancelUni, null },
+            { Function.InternalSpeakerNoiseCancel, null },
+            { Function.InternalSpeakerEqualizer, null },
+            { Function.InternalCameraBlur, null },
+            { Function.InternalCameraBrightnessCorrection, null },
+            { Function.InternalCameraFaceFraming, null },
         };
         private ISdkV1_0 _sdk1_0;
         private ISdkV1_1 _sdk1_1;
@@ -141,7 +141,7 @@ namespace Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface
                 if (e is PlugedEarphoneJackException || e is NotSupportFunctionException)
                 {
                     _isEarphoneJackPlugged = true;
-                    return SpeakerPreset.Off;
+                    return SpeakerPreset.Disable;
                 }
                 throw;
             }

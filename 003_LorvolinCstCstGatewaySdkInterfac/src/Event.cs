@@ -1,0 +1,9 @@
+namespace Lorvolin.Cst.CstGatewaySdk_Interface
+{
+    /// <summary>
+    /// Gateway Serviceから通知されるイベント
+    /// </summary>
+    public class Event
+    {
+    }
+}
