@@ -1,6 +1,5 @@
 using Dashboard;
 using Dashboard.Common;
-using Dashboard.Information;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -10,7 +9,6 @@ using System.Threading;
 using Dashboard.Properties;
 using System.Windows;
 using Microsoft.Win32;
-using Dashboard.Report;
 
 namespace Dashboard
 {

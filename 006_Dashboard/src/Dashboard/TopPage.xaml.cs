@@ -22,7 +22,7 @@ using Microsoft.Win32;
 using Lorvolin.Misc;
 using WpfModernStandby;
 using Application = System.Windows.Application;
-using IPlugin = Dashboard.Contract.IPlugin;
+using IPlugin = Dashboard.IPlugin;
 using ListBox = System.Windows.Controls.ListBox;
 using Rectangle = System.Windows.Shapes.Rectangle;
 

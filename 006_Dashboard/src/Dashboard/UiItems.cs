@@ -1,4 +1,3 @@
-using Lorvolin.Dashboard.Libraries.SysMenu;
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -96,7 +95,7 @@ namespace Dashboard
                     UInt16 _FuncSetting = 0;
                     UInt16 _HealthSetting = 0;
 
-                    if(context.MiscDLL.GetDeviceEnableDisable(ref _SettingType, _DevType, _DevSubtype, ref _FactoryModeSetting, ref _EraseModeSetting, ref _FuncSetting, ref _HealthSetting) == Lorvolin.Dashboard.FW_MiscController.Result.PDBS_OK)
+                    if(context.MiscDLL.GetDeviceEnableDisable(ref _SettingType, _DevType, _DevSubtype, ref _FactoryModeSetting, ref _EraseModeSetting, ref _FuncSetting, ref _HealthSetting) == Lorvolin.Misc.MiscError.MISC_SUCCESS)
                     {
                         if(_SettingType == 0x00)
                         {

@@ -1,8 +1,5 @@
-using Lorvolin.Dashboard.Libraries.SysMenu;
 using System.Windows;
 using System.Windows.Controls;
-using Lorvolin.Dashboard.FW_PanelToHMController;
-using Lorvolin.Dashboard.Libraries.LifeSupport;
 
 
 namespace Dashboard

@@ -6,7 +6,6 @@
  * serves a command mode that forwards a command to one named plug-in and a restore-default mode
  * that resets one or all plug-ins; LoadedSuccess reports whether any panel was placed.
  */
-using ComfortalkGatewaySdk;
 using System;
 using System.Diagnostics;
 using System.Windows.Controls;

@@ -1,12 +1,8 @@
 using System;
-using Lorvolin.Dashboard.Libraries.LifeSupport;
-using Lorvolin.Dashboard.Libraries.Common;
-using Lorvolin.Dashboard.Libraries.SysMenu;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Lorvolin.Dashboard.FW_PanelToHMController;
 using System.Windows.Media.Animation;
 
 namespace Dashboard

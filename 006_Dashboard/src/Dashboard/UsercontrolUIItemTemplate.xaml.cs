@@ -1,9 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Lorvolin.Dashboard.Libraries.SysMenu;
-using Lorvolin.Dashboard.Libraries.LifeSupport;
-using Lorvolin.Dashboard.FW_PanelToHMController;
 using System.Windows.Data;
 
 namespace Dashboard
