@@ -401,7 +401,7 @@ namespace Dashboard
                     // was just chosen.
                     ResourcePerSkin NEW_APP_INFO_CONTRAST_SKIN = new ResourcePerSkin(
                                                                     SkinType.SKIN_CONTRAST,
-                                                                    "/NormeTix;component/Style/ContrastResourceDictionary.xaml",
+                                                                    "/LorvolinPcSettings;component/Style/ContrastResourceDictionary.xaml",
                                                                     new SolidColorBrush(SystemColors.WindowColor),
                                                                     new SolidColorBrush(SystemColors.WindowColor),
                                                                     new SolidColorBrush(SystemColors.WindowColor),

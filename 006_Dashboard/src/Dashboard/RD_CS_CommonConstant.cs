@@ -165,14 +165,14 @@ namespace Dashboard
 
         public static SkinType DEFAULT_SKIN = SkinType.SKIN_FIELD;
 
-        public static ResourcePerSkin APP_INFO_BLUE_SKIN = new ResourcePerSkin(SkinType.SKIN_BUSINESS, "/NormeTix;component/Style/BusinessResourceDictionary.xaml",
+        public static ResourcePerSkin APP_INFO_BLUE_SKIN = new ResourcePerSkin(SkinType.SKIN_BUSINESS, "/LorvolinPcSettings;component/Style/BusinessResourceDictionary.xaml",
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White),
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 65, 192)),                        //   0041C0
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 26, 26, 26)),
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 210, 218, 223)),  //D2DADF サブアイテム押下時背景色
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(0, 0, 0, 0)));
 
-        public static ResourcePerSkin APP_INFO_GRAY_SKIN = new ResourcePerSkin(SkinType.SKIN_FIELD, "/NormeTix;component/Style/FieldResourceDictionary.xaml",
+        public static ResourcePerSkin APP_INFO_GRAY_SKIN = new ResourcePerSkin(SkinType.SKIN_FIELD, "/LorvolinPcSettings;component/Style/FieldResourceDictionary.xaml",
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 25, 29, 31)),
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 255, 255)),  //FFFFFF
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 0, 0)),
@@ -180,7 +180,7 @@ namespace Dashboard
             new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 89, 165, 255))    //59A5FF
             );
 
-        public static ResourcePerSkin APP_INFO_CONTRAST_SKIN = new ResourcePerSkin(SkinType.SKIN_CONTRAST, "/NormeTix;component/Style/ContrastResourceDictionary.xaml",
+        public static ResourcePerSkin APP_INFO_CONTRAST_SKIN = new ResourcePerSkin(SkinType.SKIN_CONTRAST, "/LorvolinPcSettings;component/Style/ContrastResourceDictionary.xaml",
             new System.Windows.Media.SolidColorBrush(System.Windows.SystemColors.WindowColor),
             new System.Windows.Media.SolidColorBrush(System.Windows.SystemColors.WindowColor),
             new System.Windows.Media.SolidColorBrush(System.Windows.SystemColors.WindowColor),
