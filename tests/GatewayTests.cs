@@ -12,12 +12,14 @@ using Function = Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface.Function;
 namespace Lorvolin.Tests
 {
     // The gateways load their SDK from Lorvolin/<Name>/ under the working directory (Mono): the test output folder
-    // holds the stand-ins there; an empty folder holds none.
+    // holds the stand-ins there; an empty folder holds none. The singletons load first, from the output folder.
     public class GatewayTests
     {
         static GatewayTests()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            ComfortalkGateway.GetInstance();
+            CstGateway.GetInstance();
         }
 
         private static T CreateWithoutSdk<T>()
