@@ -97,5 +97,26 @@ namespace Lorvolin.Tests
             Assert.Equal(64, hex.Length);
             Assert.Equal("hello", manager.DecryptString(hex));
         }
+
+        [Fact]
+        public void AdminSettingsRoundTripAndRejectUnmarkedFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            var xml = new AdminSettingXML();
+            Assert.True(xml.MakeXMLFile(new System.Collections.Generic.List<UIItemVisibilityInfo>
+            {
+                new UIItemVisibilityInfo { UiItemPath = "Ui0005", Setting = VisibilitySetting.Hide },
+                new UIItemVisibilityInfo { UiItemPath = "Ui0007", Setting = VisibilitySetting.Grayout },
+            }, path));
+            var read = new System.Collections.Generic.List<UIItemVisibilityInfo>();
+            Assert.True(xml.RestoreDataFromXML(read, path));
+            Assert.Equal("Ui0005:Hide Ui0007:Grayout", string.Join(" ", read.Select(i => i.UiItemPath + ":" + i.Setting)));
+
+            File.WriteAllText(path, "<Items Name=\"Other\"><Item Name=\"Ui0005\" Setting=\"Hide\"/></Items>");
+            read.Clear();
+            Assert.False(xml.RestoreDataFromXML(read, path));
+            Assert.Empty(read);
+            File.Delete(path);
+        }
     }
 }

@@ -45,6 +45,11 @@ namespace Dashboard
         /// <returns>true：成功　false：失敗</returns>
         public bool RestoreDataFromXML(ref DashboardDateContext aDashboardDateContext,string aFilePath)
         {
+            return RestoreDataFromXML(aDashboardDateContext._UIItemVisibilityInfoList, aFilePath);
+        }
+
+        public bool RestoreDataFromXML(List<UIItemVisibilityInfo> aUIItemVisibilityInfoList, string aFilePath)
+        {
             // Set only when the marker is found, and returned as the result.
             bool isUserSettings = false;
 
@@ -150,7 +155,7 @@ namespace Dashboard
                         }
 
                         //DashboardDateContext._UIItemVisibilityInfoListにAdd
-                        aDashboardDateContext._UIItemVisibilityInfoList.Add(info);
+                        aUIItemVisibilityInfoList.Add(info);
                     }
                 }
             }
@@ -166,10 +171,14 @@ namespace Dashboard
         /// <returns>true：成功　false：失敗</returns>
         public bool MakeXMLFile(DashboardDateContext aDashboardDateContext,string aFilePath)
         {
+            return MakeXMLFile(aDashboardDateContext._UIItemVisibilityInfoList, aFilePath);
+        }
+
+        public bool MakeXMLFile(List<UIItemVisibilityInfo> items, string aFilePath)
+        {
             // A null list writes nothing and still reports success.
-            if (aDashboardDateContext._UIItemVisibilityInfoList != null)
+            if (items != null)
             {
-                List<UIItemVisibilityInfo> items = aDashboardDateContext._UIItemVisibilityInfoList;
 
                 XmlDocument doc = new XmlDocument();
                 XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);

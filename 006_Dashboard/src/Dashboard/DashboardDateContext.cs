@@ -693,11 +693,11 @@ namespace Dashboard
             {
                 // The narrow values apply only when the work area is landscape or the display is
                 // small, and the main item is one of these two names. Example: landscape with
-                // MiStatus.dll selected gives Cheight 1 and Cwidth equal to the narrow margin. Any
+                // MiStatus selected gives Cheight 1 and Cwidth equal to the narrow margin. Any
                 // other name, or a portrait normal display, keeps 1.5 and the wide margin.
                 if (this._SelectedMainItemName != null)
                 {
-                    if (this._SelectedMainItemName == "MiStatus.dll" || this._SelectedMainItemName == "MiApps.dll")
+                    if (this._SelectedMainItemName == "MiStatus" || this._SelectedMainItemName == "MiApps")
                     {
                         Cheight = 1;
                         Cwidth = _WidthMarginNarrow;
@@ -2223,10 +2223,10 @@ namespace Dashboard
                 {
                     if (this._SelectedMainItemName != null)
                     {
-                        // Example: in landscape, choosing MiApps.dll switches to Cheight 1 and the
+                        // Example: in landscape, choosing MiApps switches to Cheight 1 and the
                         // narrow margin, and choosing any other name sets the wide margin again. A
                         // null name keeps the defaults.
-                        if (this._SelectedMainItemName == "MiStatus.dll" || this._SelectedMainItemName == "MiApps.dll")
+                        if (this._SelectedMainItemName == "MiStatus" || this._SelectedMainItemName == "MiApps")
                         {
                             // Status画面, Apps画面
                             WidthMargin = this._StyleControlLeftMarginNarrow.Left;

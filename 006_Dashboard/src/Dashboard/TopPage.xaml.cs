@@ -272,9 +272,11 @@ public partial class TopPage : Window
                             try
                             {
                                 NavigateToSpecifiedMiSiUi(mi, si, ui);
+                                _DashboardDataContext.PDAliasReturnCode = 1;
                             }
                             catch (Exception)
                             {
+                                _DashboardDataContext.PDAliasReturnCode = 0;
                             }
                         }));
                         return _DashboardDataContext.PDAliasReturnCode;

@@ -136,6 +136,13 @@ namespace Dashboard
                             }
                         }
 
+                        if (uiItemLoadTime != null)
+                        {
+                            //計測開始
+                            initializeTime = new InitializeTime { StrUiName = path };
+                            uiItemLoadTime.Restart();
+                        }
+
                         UiItems uiItem = new UiItems(siItemModel, ref _DashboardDataContext);
                         _TmpPlugin = uiItem.UiItem;
 

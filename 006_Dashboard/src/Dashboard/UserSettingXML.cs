@@ -69,9 +69,10 @@ namespace Dashboard
             node.SetAttributeNode(attribure2);
 
             attribure3 = doc.CreateAttribute(ATTRIBUTE_NAME_SELECTED_SKIN);
-            // The skin is written as its integer value, the form RestoreDataFromXML parses back
-            // with Int32.Parse.
-            attribure3.Value = ((int)aDashboardDateContext.Skin).ToString();
+            // The Business/Field choice is written as its integer value, the form
+            // RestoreDataFromXML parses back with Int32.Parse; the contrast skin follows the
+            // system setting and is not kept.
+            attribure3.Value = ((int)aDashboardDateContext.SkinBusinessField).ToString();
             node.SetAttributeNode(attribure3);
             #endregion
 
