@@ -1,9 +1,11 @@
 /*
  * Lets a second start reach the running instance's window: RegisterMessage publishes the window
  * handle for this user (and lets a lower-privileged start post its messages to an elevated
- * window); SendMessage sends a message to that window and is true while the window exists.
+ * window); SendMessage sends a message to that window and is true while the window exists and
+ * still belongs to this program.
  */
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
@@ -17,6 +19,9 @@ namespace Dashboard.Common
 
         [DllImport("user32.dll")]
         private static extern bool IsWindow(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        private static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
 
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
         private static extern IntPtr SendMessageW(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
@@ -40,6 +45,11 @@ namespace Dashboard.Common
             {
                 IntPtr hWnd = new IntPtr(Convert.ToInt64(key?.GetValue(VALUE) ?? 0L));
                 if (hWnd == IntPtr.Zero || !IsWindow(hWnd))
+                {
+                    return false;
+                }
+                GetWindowThreadProcessId(hWnd, out uint processId);
+                if (Process.GetProcessById((int)processId).ProcessName != Process.GetCurrentProcess().ProcessName)
                 {
                     return false;
                 }
