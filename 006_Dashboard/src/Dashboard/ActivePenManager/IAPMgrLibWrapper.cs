@@ -3,8 +3,6 @@
  * registration of a handler for setting changes. ActivePenConfig values can be read as request,
  * last or default, and written as request.
  */
-using Lorvolin.Logger;
-using VistaBridge.Library;
 using System.Security;
 
 namespace Dashboard.ActivePenManager

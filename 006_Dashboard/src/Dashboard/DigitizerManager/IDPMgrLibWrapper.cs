@@ -3,8 +3,6 @@
  * enable state, switch the digitizer on or off, and read or set its button mode with default and
  * supported modes.
  */
-using Lorvolin.Logger;
-using VistaBridge.Library;
 using System.Security;
 
 namespace Dashboard.DigitizerManager

@@ -52,6 +52,15 @@ namespace Dashboard.HModeDll
         #endregion
 
         /// <summary>
+        /// GetSupportMode のビット: 動作モード n (TOUCH 1, PEN 2, PENTOUCH 3, GLOVE 4, WATER 5) は 1 &lt;&lt; n
+        /// </summary>
+        public const uint SUPPORT_MODE_TOUCH = 1u << 1;
+        public const uint SUPPORT_MODE_PEN = 1u << 2;
+        public const uint SUPPORT_MODE_PENTOUCH = 1u << 3;
+        public const uint SUPPORT_MODE_GLOVE = 1u << 4;
+        public const uint SUPPORT_MODE_WATER = 1u << 5;
+
+        /// <summary>
         /// HOLD設定変更通知ハンドラ
         /// </summary>
         public delegate void HModeSettingChangeHandler();

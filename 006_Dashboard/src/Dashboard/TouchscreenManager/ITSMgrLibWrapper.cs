@@ -6,8 +6,6 @@
  * bool, while almost everything else returns a uint status. Callers must therefore check each
  * method according to its own convention.
  */
-using Lorvolin.Logger;
-using VistaBridge.Library;
 using System.Security;
 
 namespace Dashboard.TouchscreenManager

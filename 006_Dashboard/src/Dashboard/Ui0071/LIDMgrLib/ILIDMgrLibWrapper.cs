@@ -4,8 +4,6 @@
  * each have set, last, default and support accessors. An ALS on/off switch has its own state and
  * default.
  */
-using Lorvolin.Logger;
-using VistaBridge.Library;
 using System.Security;
 using static Dashboard.Ui0071.LIDMgrLib.LIDMgrLibDef;
 
