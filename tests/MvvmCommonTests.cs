@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using MvvmCommon;
+using Xunit;
+
+namespace Lorvolin.Tests
+{
+    public class MvvmCommonTests
+    {
+        [Fact]
+        public void ReactivePropertyNotifiesOnlyOnChangeAndGivesCurrentValueOnSubscribe()
+        {
+            var property = new ReactiveProperty<int>(1, DispatchType.CalledThread);
+            var changed = new List<string>();
+            property.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            var seen = new List<int>();
+            var subscription = property.Subscribe(seen.Add, ex => { }, () => { });
+
+            property.Value = 2;
+            property.Value = 2;
+            subscription.Dispose();
+            property.Value = 3;
+
+            Assert.Equal(new[] { 1, 2 }, seen);
+            Assert.Equal(new[] { "Value", "Value" }, changed);
+            Assert.Equal(3, property.Value);
+        }
+
+        [Fact]
+        public void CombineLatestFollowsTheLatestValueOfEachSource()
+        {
+            var a = new ReactiveProperty<bool>(false, DispatchType.CalledThread);
+            var b = new ReactiveProperty<bool>(false, DispatchType.CalledThread);
+            var either = ObservableHelper.CombineLatest(a, b, (x, y) => x || y).ToReactiveProperty();
+
+            Assert.False(either.Value);
+            b.Value = true;
+            Assert.True(either.Value);
+            b.Value = false;
+            Assert.False(either.Value);
+        }
+    }
+}
