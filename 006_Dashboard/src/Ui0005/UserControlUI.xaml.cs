@@ -168,7 +168,7 @@ namespace Ui0005
             StringBuilder currentValueRet = new StringBuilder(250);
             // A nonzero return is taken as success and the buffer as the stored text; a zero
             // return keeps the constant defaults.
-            uint ret = NativeMethods.PdUwpXmlLoadDefault(XML_CHG_BMODE_ID, XML_KEY_DEFAULT_ECO_MODE, 3, currentValueRet, currentValueRet.Capacity);
+            int ret = NativeMethods.PdUwpXmlLoadDefault(XML_CHG_BMODE_ID, XML_KEY_DEFAULT_ECO_MODE, 3, currentValueRet, currentValueRet.Capacity);
 
             if (ret != 0)
             {
@@ -242,7 +242,7 @@ namespace Ui0005
 
             string strPath      = null;
             StringBuilder currentValueRet = new StringBuilder(250);
-            uint ret = NativeMethods.PdUwpXmlLoadDefault(XML_CHG_BMODE_ID, XML_FILE_PATH, 3, currentValueRet, currentValueRet.Capacity);
+            int ret = NativeMethods.PdUwpXmlLoadDefault(XML_CHG_BMODE_ID, XML_FILE_PATH, 3, currentValueRet, currentValueRet.Capacity);
 
             if (ret != 0)
             {
@@ -321,7 +321,7 @@ namespace Ui0005
 
             bool ret_fUse_ECO_Mode                  = USE_DEFAULT_USE_ECO_MODE;
             StringBuilder currentValueRet = new StringBuilder(250);
-            uint xRet = NativeMethods.PdUwpXmlLoadCurrentUser(XML_CHG_BMODE_ID, XML_KEY_TARGET_EXE_CHG_MODE, 0, currentValueRet, currentValueRet.Capacity);
+            int xRet = NativeMethods.PdUwpXmlLoadCurrentUser(XML_CHG_BMODE_ID, XML_KEY_TARGET_EXE_CHG_MODE, 0, currentValueRet, currentValueRet.Capacity);
 
             if (xRet != 0)
             {
@@ -378,7 +378,7 @@ namespace Ui0005
 
             bool ret_fECO_Mode                      = DEFAULT_ECO_MODE;
             StringBuilder currentValueRet = new StringBuilder(250);
-            uint xRet = NativeMethods.PdUwpXmlLoadCurrentUser(XML_CHG_BMODE_ID, XML_KEY_TARGET_EXE_ECO_STATE, 0, currentValueRet, currentValueRet.Capacity);
+            int xRet = NativeMethods.PdUwpXmlLoadCurrentUser(XML_CHG_BMODE_ID, XML_KEY_TARGET_EXE_ECO_STATE, 0, currentValueRet, currentValueRet.Capacity);
 
             if (xRet != 0)
             {

@@ -57,7 +57,7 @@ namespace Ui0019
 
             // check lid switch
             Process proc = new Process();
-            proc.StartInfo.FileName = @"Control\Ui0019\Lidcheck.exe";
+            proc.StartInfo.FileName = System.IO.Path.Combine(aCommonCtrl.GetDashboardDataContext().ControlFolderPath, @"Ui0019\Lidcheck.exe");
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.UseShellExecute = false;
             try 

@@ -55,6 +55,9 @@ namespace Ui0020
             try
             {
                 _CommonCtrl = aCommonCtrl;
+                if (!IsExsistControlFiles())
+                    return;
+
                 this.DataContext = _CommonCtrl.GetDashboardDataContext();
 
                 // ボタン表示の制御

@@ -107,6 +107,13 @@ namespace Ui0024
             return true;
         }
 
+        public int PDAliasCommand(string cmd, string[] args, bool offline)
+        {
+            if (cmd == "Default")
+                return RestoreDefault() ? 0 : -1;
+
+            return -1;
+        }
 
         private void ChkBox_Custom_Checked(object sender, RoutedEventArgs e)
         {

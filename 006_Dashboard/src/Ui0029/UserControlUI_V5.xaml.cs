@@ -199,9 +199,6 @@ namespace Ui0029
             this._bloaded = Update_80211a();
         }
 
-        // interanl defined event
-        private event SettingChangedEventHandler _SettingChangedEvent;
-
         // support OEM DLL
         public void ExitedHandler(object sender, EventArgs e)
         {

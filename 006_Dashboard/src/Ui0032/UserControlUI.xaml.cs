@@ -1055,7 +1055,7 @@ namespace Ui0032
 
             var devices = DeviceInformation.FindAllAsync(DeviceClass.VideoCapture);
 
-            while (devices.Status != Windows.Foundation.AsyncStatus.Completed)
+            while (devices.Status == Windows.Foundation.AsyncStatus.Started)
             {
                 Thread.Sleep(10);
             }

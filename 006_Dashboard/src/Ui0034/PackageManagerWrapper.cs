@@ -1,4 +1,6 @@
+using System.Linq;
 using Windows.ApplicationModel;
+using Windows.Management.Deployment;
 
 namespace Ui0034
 {
@@ -10,9 +12,10 @@ namespace Ui0034
 			
 		}
 
-		public Windows.ApplicationModel.Package GetPackage(string packageFullName)
+		public Windows.ApplicationModel.Package GetPackage(string packageFamilyName)
 		{
-			return null;
+			// an empty user security id means the current user
+			return new PackageManager().FindPackagesForUser("", packageFamilyName).FirstOrDefault();
 		}
 	}
 }

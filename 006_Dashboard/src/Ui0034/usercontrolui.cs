@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using Dashboard;
 using System.Windows;
 using System.Windows.Controls;
@@ -290,4 +291,88 @@ namespace Ui0034
 			throw new NotImplementedException();
 		}
 	}
+
+    internal class UtilButtonExecuteURIClickHandler: IUtilButtonClickHandler {
+        private string _uriScheme;
+        private string _parameter;
+        private bool _administratorPrivilege;
+
+        public UtilButtonExecuteURIClickHandler(string uriScheme, string param, bool adminPrivilege) {
+            this._uriScheme = uriScheme;
+            this._parameter = param;
+            this._administratorPrivilege = adminPrivilege;
+        }
+
+
+        public void OnClick(object sender, RoutedEventArgs e) {
+            try {
+                var launcher = new Process {
+                    StartInfo = new ProcessStartInfo {
+                        FileName = "cmd.exe",
+                        Arguments = "/C start " + EscapeForCmd(this._uriScheme + this._parameter),
+                        WindowStyle = ProcessWindowStyle.Hidden,
+                        CreateNoWindow = true,
+                        WorkingDirectory = System.Environment.CurrentDirectory
+                    }
+                };
+
+                if (this._administratorPrivilege) {
+                    launcher.StartInfo.UseShellExecute = true;
+                    launcher.StartInfo.Verb = "runas";
+                }
+                else {
+                    launcher.StartInfo.UseShellExecute = false;
+                }
+
+                launcher.Start();
+            }
+            catch (Exception) {
+                MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
+            }
+        }
+
+        // escape the characters that cmd.exe treats as command operators
+        private static string EscapeForCmd(string value) {
+            var escaped = new StringBuilder();
+            foreach (char c in value) {
+                if ("^&|<>()".IndexOf(c) >= 0) {
+                    escaped.Append('^');
+                }
+                escaped.Append(c);
+            }
+            return escaped.ToString();
+        }
+    }
+
+    internal class UtilButtonExecuteFileClickHandler: IUtilButtonClickHandler {
+        private string _fileName;
+        private string _parameter;
+        private bool _administratorPrivilege;
+
+        public UtilButtonExecuteFileClickHandler(string file, string param, bool adminPrivilege) {
+            this._fileName = file;
+            this._parameter = param;
+            this._administratorPrivilege = adminPrivilege;
+        }
+
+        public void OnClick(object sender, RoutedEventArgs e) {
+            try {
+                if (this._administratorPrivilege) {
+                    Process.Start(new ProcessStartInfo() {
+                        UseShellExecute = true,
+                        WorkingDirectory = Environment.CurrentDirectory,
+                        FileName = this._fileName,
+                        Arguments = this._parameter,
+                        Verb = "runas"
+                    });
+                }
+                else {
+                    Process.Start(this._fileName, this._parameter);
+                }
+            }
+            catch (Exception) {
+                MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
+            }
+        }
+    }
 }

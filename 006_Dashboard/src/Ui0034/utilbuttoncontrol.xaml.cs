@@ -159,7 +159,7 @@ namespace Ui0034
 
 		public void OnLoaded(object sender, RoutedEventArgs e)
         {
-			if ((Int32)_datacontext.dashboard.Skin == (Int32)SkinType.SKIN_NORMAL)
+			if ((Int32)_datacontext.dashboard.Skin == (Int32)SkinType.SKIN_BUSINESS)
 			{
 				UtilButton.Style = this.Resources["UtilButtonStyleBussiness"] as Style;
 			}

@@ -146,7 +146,7 @@ namespace Ui0034
 							}
 						}
 
-						if (validity == true)
+						if (validity == true && readApp.Display)
 							_appsInfo.Add(readApp);
 					}
 				}

@@ -5,11 +5,8 @@ using Windows.System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Lorvolin.BasicUi;
-using Lorvolin.BasicUi.Model;
 using Dashboard;
 using static System.GC;
-using Lorvolin.BasicUi.Commons;
 
 namespace Ui0035
 {

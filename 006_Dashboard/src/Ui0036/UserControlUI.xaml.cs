@@ -3,14 +3,11 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Lorvolin.BasicUi;
-using Lorvolin.BasicUi.Model;
 using Dashboard;
 
 
 using static System.GC;
 using System.IO;
-using Lorvolin.BasicUi.Commons;
 
 namespace Ui0036
 {
