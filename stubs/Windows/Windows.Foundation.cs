@@ -9,6 +9,7 @@ namespace Windows.Foundation
 {
     public enum AsyncStatus
     {
+        Started = 0,
         Completed = 1,
     }
 

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Windows.Foundation;
 using Windows.Management.Deployment;
-using Windows.Security.ExchangeActiveSyncProvisioning;
 using Windows.ApplicationModel;
 using Windows.System;
 
