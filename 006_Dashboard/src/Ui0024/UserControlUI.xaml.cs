@@ -109,11 +109,10 @@ namespace Ui0024
 
         public int PDAliasCommand(string cmd, string[] args, bool offline)
         {
-            if (cmd == "Default")
-                return RestoreDefault() ? 0 : -1;
-
+            // no command of its own ("Default" is answered by BaseItems)
             return -1;
         }
+
 
         private void ChkBox_Custom_Checked(object sender, RoutedEventArgs e)
         {
