@@ -2,9 +2,6 @@ using Dashboard;
 using System.Windows;
 using System.Windows.Controls;
 
-using Lorvolin.BasicUi;
-using Lorvolin.BasicUi.Model;
-using Lorvolin.BasicUi.Commons;
 using System.IO;
 
 

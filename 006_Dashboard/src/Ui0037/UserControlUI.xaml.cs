@@ -5,21 +5,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Lorvolin.BasicUi;
-using Lorvolin.BasicUi.Model;
 using Dashboard;
 
 
 using static System.GC;
 using System.IO;
-using Lorvolin.BasicUi.Commons;
-using Lorvolin.BasicUi.WpfUtilities.Primitives.Models;
-using Lorvolin.BasicUi.WpfUtilities.Adapters;
-using Lorvolin.BasicUi.WpfUtilities.Primitives;
-using Lorvolin.BasicUi.IoCs;
-using Lorvolin.BasicUi.WpfUtilities;
-using Lorvolin.BasicUi.WpfUtilities.Converters;
-using Dashboard.CommonReference.Models;
 
 namespace Ui0037
 {

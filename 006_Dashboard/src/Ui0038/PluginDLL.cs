@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Dashboard;
 using System.ServiceModel;
-using ComfortalkGatewaySdk;
 using System.Reflection;
 using System.Windows;
 using Windows.ApplicationModel;
@@ -64,7 +63,7 @@ namespace Ui0038
         /// <returns></returns>
         public override bool RestoreDefault()
         {
-            return true;
+            return _Control.RestoreDefault();
         }
 
         /// <summary>
@@ -73,7 +72,7 @@ namespace Ui0038
         /// </summary>
         public override bool IsDefault()
         {
-            return false;
+            return _Control.IsDefault();
         }
 
         public override bool ExportSettings(object targetResource)

@@ -1557,6 +1557,7 @@ namespace Ui0038
                             this.Dispatcher.BeginInvoke(new Action(() =>
                             {
                                 // タスクトレイの表示切替　を呼び出し 
+                                checkDispTaskTray.IsChecked = (param.ToLower() == "/iconon");
                                 checkDispTaskTray_Click(checkDispTaskTray, new RoutedEventArgs());
                             }));
 
