@@ -16,9 +16,36 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Ui0048.ModeSelector;
 using System.Text.RegularExpressions;
+using Dashboard.HModeDll;
 
 namespace Ui0048
 {
+    /// <summary>
+    /// 動作モード (Get/SetRequestMode, GetLastMode, GetDefaultMode の値)。0 は要求なし
+    /// </summary>
+    public static class TouchModes
+    {
+        public static uint Touch = 1;
+        public static uint Pen = 2;
+        public static uint PenTouch = 3;
+        public static uint Glove = 4;
+        public static uint Water = 5;
+        public static uint Auto = 6;
+    }
+
+    /// <summary>
+    /// GetSupportMode のビット: 動作モード n は 1 &lt;&lt; n (HModeDllWrapper.SUPPORT_MODE_* と同じ)
+    /// </summary>
+    public static class TouchModeSupportBit
+    {
+        public static uint Touch = HModeDllWrapper.SUPPORT_MODE_TOUCH;
+        public static uint Pen = HModeDllWrapper.SUPPORT_MODE_PEN;
+        public static uint PenTouch = HModeDllWrapper.SUPPORT_MODE_PENTOUCH;
+        public static uint Glove = HModeDllWrapper.SUPPORT_MODE_GLOVE;
+        public static uint Water = HModeDllWrapper.SUPPORT_MODE_WATER;
+        public static uint Auto = 1u << 6;
+    }
+
     /// <summary>
     /// TouchModeSelectorControl.xaml の相互作用ロジック
     /// </summary>

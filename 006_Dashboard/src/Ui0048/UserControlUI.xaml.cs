@@ -137,6 +137,11 @@ namespace Ui0048
                 _customDataContext.digitizer.supportEnable = true;
             }
             _bloaded = InitializeSettings();
+            // ModelId は変更通知が無いため、初期化後に各コントロールへ渡す
+            InputMode.ModelId = _customDataContext.dashboard.ModelId;
+            TouchMode.ModelId = _customDataContext.dashboard.ModelId;
+            DigitizerButtonMode.ModelId = _customDataContext.dashboard.ModelId;
+            InputSelectorTouchAndMpp.ModelId = _customDataContext.dashboard.ModelId;
         }
 
         private bool _activeSession = true;
@@ -1002,6 +1007,11 @@ namespace Ui0048
                     {
                         support = true;
                     }
+                    if (!support)
+                    {
+                        ((UnManagedDll)ret).Dispose();
+                        ret = null;
+                    }
                 }
                 return ret;
             }
@@ -1130,6 +1140,7 @@ namespace Ui0048
                     if (TSMgrLibDef.Succeeded(_tsmgrDll.IsSupportDisableWithDock(ref tmpSupport)))
                     {
                         _customDataContext.touchpanel.supportDock = tmpSupport;
+                        _tsmgrDll.GetDefaultDisableWithDock(ref _defDisableWithDock);
                     }
                     else
                     {
@@ -1163,6 +1174,7 @@ namespace Ui0048
                     if (TSMgrLibDef.Succeeded(_tsmgrDll.IsSupportDisableWithDisplay(ref tmpSupport)))
                     {
                         _customDataContext.touchpanel.supportDisplay = tmpSupport;
+                        _tsmgrDll.GetDefaultDisableWithDisplay(ref _defDisableWithDisplay);
                     }
                     else
                     {
@@ -1412,7 +1424,7 @@ namespace Ui0048
             uint currentMode = InputModes.None;
             currentMode |= (isEnableTS ? InputModes.Touch : InputModes.None);
             currentMode |= (isEnableDP ? InputModes.Digitizer : InputModes.None);
-            _customDataContext.inputmode.currentMode |= currentMode;
+            _customDataContext.inputmode.currentMode = currentMode;
         }
 
         private void UpdateDisableTouchscreen(bool isEnableTS)
@@ -1512,7 +1524,7 @@ namespace Ui0048
                 }
                 else
                 {
-                    currentMode |= _defTSIsEnable ? InputSelectorTouchAndMpp_Modes.Touch : InputSelectorTouchAndMpp_Modes.None;
+                    currentMode |= _defIsEnableElectrostaticScanning ? InputSelectorTouchAndMpp_Modes.Touch : InputSelectorTouchAndMpp_Modes.None;
                 }
             }
             {

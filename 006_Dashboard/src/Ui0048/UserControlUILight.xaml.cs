@@ -332,10 +332,12 @@ namespace Ui0048
 		private static void OnDieSoon(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			UserControlUILight ctrl = d as UserControlUILight;
-			if (d != null)
+			if (ctrl != null)
 			{
                 try
                 {
+                    ctrl._hmodeDll.UnregistTSMgrSettingChange(
+                        (HModeDllWrapper.TSMgrSettingChangeHandler)ctrl._changeHandler.Target);
                     ctrl._changeHandler.Free();
                 }
                 catch(Exception)

@@ -19,7 +19,7 @@ namespace Ui0048
         }
 
         public static readonly DependencyProperty SupportModeProperty = DependencyProperty.Register(
-            "SupportMode", typeof(bool), typeof(TouchDisableControl),
+            "SupportMode", typeof(bool), typeof(WindowsButtonControl),
              new FrameworkPropertyMetadata(false, OnSupportModeChanged));
 
         public bool CurrentMode
@@ -29,7 +29,7 @@ namespace Ui0048
         }
 
         public static readonly DependencyProperty CurrentModeProperty = DependencyProperty.Register(
-            "CurrentMode", typeof(bool), typeof(TouchDisableControl),
+            "CurrentMode", typeof(bool), typeof(WindowsButtonControl),
              new FrameworkPropertyMetadata(false, OnCurrentModeChanged));
 
 
