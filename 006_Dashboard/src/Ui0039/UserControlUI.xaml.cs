@@ -244,6 +244,12 @@ namespace Ui0039
         /// </summary>
         public Boolean RestoreDefault()
         {
+            // Called before the first timer tick (restore-default mode), the defaults and the
+            // current status are read here first.
+            if (InitializeTimer.IsEnabled)
+            {
+                InitializeTimer_Tick(InitializeTimer, EventArgs.Empty);
+            }
             if (_PwrMng.AutoOffEnable_Default == false)
             {
                 btnDisable.IsChecked = true;
