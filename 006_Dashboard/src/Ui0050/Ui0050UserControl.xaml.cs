@@ -285,16 +285,18 @@ namespace Ui0050
         /// <returns>strue（正常終了）、false（異常時）</returns>
         public bool RestoreDefault()
         {
-            // IsVisible, unlike Visibility, is also false while the page itself is not on screen,
-            // and then both items are skipped.
-            if (checkNotifyLowTemperatureBurns.IsVisible == true)
+            // Before the first Loaded event (restore-default mode) the defaults are read here.
+            UserControl_Loaded(this, null);
+            // Visibility is Collapsed only for a box whose tool is missing, so an off-screen page
+            // still restores its boxes.
+            if (checkNotifyLowTemperatureBurns.Visibility == Visibility.Visible)
             {
                 // The write runs the tool with the default value, and the box is then set to that
                 // default as well.
                 _bCurrentNotifyLowTemperatureBurns = _bDefaultNotifyLowTemperatureBurns;
                 checkNotifyLowTemperatureBurns.IsChecked = _bDefaultNotifyLowTemperatureBurns;
             }
-            if (checkNotifyDust.IsVisible == true)
+            if (checkNotifyDust.Visibility == Visibility.Visible)
             {
                 _bCurrentNotifyDust = _bDefaultNotifyDust;
                 checkNotifyDust.IsChecked = _bDefaultNotifyDust;

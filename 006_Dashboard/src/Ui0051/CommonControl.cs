@@ -4,13 +4,11 @@
  * those getters return values.
  */
 using Dashboard;
-using Dashboard.Definitions;
 using MvvmCommon;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using Resx = Dashboard.Properties.Resources;
-using PowerSensor;
 using Dashboard.ActivePenManager;
 using System.Runtime.Remoting.Messaging;
 using System.IO;

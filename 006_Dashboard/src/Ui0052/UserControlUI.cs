@@ -45,18 +45,19 @@ namespace Ui0052
 		public static readonly DependencyProperty DieSoonProperty = DependencyProperty.Register(
 			"DieSoon", typeof(bool), typeof(UserControlUI), new UIPropertyMetadata(false, OnDieSoon));
 		/// <summary>
-		/// Runs on any change of the bound DieSoon value and frees the callback handle; the empty
-		/// catch swallows the exception Free throws when the handle was never allocated or was
-		/// already freed.
+		/// Runs on any change of the bound DieSoon value, unregisters the callback and frees its
+		/// handle; the empty catch swallows the exception thrown when the library was never
+		/// initialized or the handle was never allocated or was already freed.
 		/// </summary>
 		private static void OnDieSoon(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var ctrl = d as UserControlUI;
-			if (d == null)
+			if (ctrl == null)
 				return;
 
 			try
 			{
+				ctrl._apmgrDll.UnregistAPMgrSettingChange((APMgrLibDef.APMgrSettingChangeHandler)ctrl._changehandler.Target);
 				ctrl._changehandler.Free();
 			}
 			catch (Exception e1)
@@ -91,6 +92,7 @@ namespace Ui0052
 				.ToReactiveProperty();
 
 			this.InitializeComponent();
+			DC.CurrentConfig.Subscribe(new AnonymousObserver<ActivePenConfig>(ShowConfig, ex => { }, () => { }));
 
 			// On failure the constructor returns with LoadedSuccess false and no timer; every
 			// refresh then returns before touching the timer.
@@ -251,6 +253,16 @@ namespace Ui0052
 			DC.IsEnable.Value = isReady;
 			DC.HasLastMode.Value = isNormalMode;
 			DC.HasDefaultMode.Value = (_defMode != null);
+		}
+
+		// A radio is checked when its group's field equals its Tag.
+		private void ShowConfig(ActivePenConfig config)
+		{
+			foreach (var rButton in new[] { SpecializeRadioSmooth, SpecializeRadioHighSpeed, PressureRadioHigh, PressureRadioMid, PressureRadioLow, InertiaRadioLow, InertiaRadioMid, InertiaRadioHigh })
+			{
+				uint value = rButton.GroupName == "PressureGroup" ? config.Pressure : rButton.GroupName == "InertiaGroup" ? config.Inertia : config.Specialize;
+				rButton.IsChecked = (uint)rButton.Tag == value;
+			}
 		}
 
 		public void SetSettingChangedEvent(SettingChangedEventHandler aSettingChangedEvent)

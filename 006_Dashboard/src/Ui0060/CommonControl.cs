@@ -6,7 +6,6 @@ namespace Ui0060
     {
         private InfoXmlSerializerUiItemModel _Items;
         private string _ItemName;
-        private string _DllControlPath;
         private ItemButtonDataCotext _ItemButtonBinding;
         private DashboardDateContext _DashboardDataContext;
 
@@ -19,7 +18,6 @@ namespace Ui0060
         {
             this._DashboardDataContext = aDashboardDataContext;
             this._ItemName = Dashboard.Properties.Resources.UI0060_ItemName;
-            this._DllControlPath = System.IO.Path.Combine(this._DashboardDataContext.ControlFolderPath, this.ToString().Split('.')[0]);
 
             return true;
         }
@@ -32,11 +30,6 @@ namespace Ui0060
         public string ItemName()
         {
             return this._ItemName;
-        }
-
-        public string DllControlPath()
-        {
-            return this._DllControlPath;
         }
 
         public DashboardDateContext GetDashboardDataContext()
