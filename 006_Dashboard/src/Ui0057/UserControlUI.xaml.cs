@@ -64,6 +64,11 @@ namespace Ui0057
         {
             this.UpdateView();
 
+            // Loaded comes on every visit; the resume handler is added once.
+            if (this.mods != null)
+            {
+                return;
+            }
             this.mods = new ModernStandbyEvent(this, false);
             this.mods.DuplicatedNotification = false;
 
