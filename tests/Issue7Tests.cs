@@ -48,6 +48,27 @@ namespace Lorvolin.Tests
             }
         }
 
+        [Fact]
+        public void Ui0057_Supported_WhenMiscReportsAnEnabledESimModem()
+        {
+            string saved = Lorvolin.Misc.MiscSettings.FilePath;
+            string file = Lorvolin.Misc.MiscSettings.FilePath = Path.GetTempFileName();
+            try
+            {
+                var misc = new Lorvolin.Misc.CMiscDLL(null);
+                Assert.False(DualSimSlotSelector.CreateDualSimSlotSelector(misc).IsSupported());
+                File.WriteAllText(file, "Device.800A.8A35=0,1,2,0,0\n");
+                Assert.False(DualSimSlotSelector.CreateDualSimSlotSelector(misc).IsSupported());
+                File.WriteAllText(file, "Device.800A.8A35=0,1,1,0,0\n");
+                Assert.True(DualSimSlotSelector.CreateDualSimSlotSelector(misc).IsSupported());
+            }
+            finally
+            {
+                File.Delete(file);
+                Lorvolin.Misc.MiscSettings.FilePath = saved;
+            }
+        }
+
         class FakeTrustDelete : ITrustDelete
         {
             public bool Installed;
@@ -84,7 +105,7 @@ namespace Lorvolin.Tests
         public void Ui0057_DualSimSlotSelector_SelectableRuleAndSameSlotSelect()
         {
             // LoadSlot reports the slot to SimBiosNotice.exe under the program folder.
-            string tool = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Control", "Ui0057", "SimBiosNotice.exe");
+            string tool = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Control", "Ui0057", "SimBiosNotice.exe");
             Directory.CreateDirectory(Path.GetDirectoryName(tool));
             File.WriteAllText(tool, "#!/bin/sh\nexit 0\n");
             System.Diagnostics.Process.Start("chmod", "+x \"" + tool + "\"").WaitForExit();
@@ -111,7 +132,7 @@ namespace Lorvolin.Tests
             }
             finally
             {
-                Directory.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Control", "Ui0057"), true);
+                Directory.Delete(Path.GetDirectoryName(tool), true);
             }
         }
     }
