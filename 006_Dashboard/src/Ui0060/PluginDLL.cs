@@ -1,43 +1,35 @@
-using System.Diagnostics.CodeAnalysis;
 using Dashboard;
 
-
-namespace Ui0044
+namespace Ui0060
 {
     public class PluginDLL : BaseItems
     {
-        #region Fields
         private UserControlUI _Control;
-        #endregion
-
-        #region Constructors
 
         public PluginDLL(InfoXmlSerializerUiItemModel ui, ref DashboardDateContext GlobalDataContext)
         {
-            DLLInfo.DisplayHelpIcon = true;
-            DLLInfo.HelpLink = Dashboard.Properties.Resources.UI0044_HelpLink;
+            this.DLLInfo.DisplayHelpIcon = true;
+            this.DLLInfo.HelpLink = Dashboard.Properties.Resources.UI0060_HelpLink;
+            this.DLLInfo.DisplayRestoreButton = true;
+            var ctrl = new CommonControl(ui);
+            this.DLLInfo.Initialized = ctrl.Load(ref GlobalDataContext);
 
-            CommonControl CommnCtrl = new CommonControl(ui);
-            DLLInfo.Initialized = CommnCtrl.Load(ref GlobalDataContext);
-            if (DLLInfo.Initialized)
+            if (this.DLLInfo.Initialized)
             {
-                DLLInfo.ItemName = CommnCtrl.ItemName();
-                _Control = new UserControlUI(CommnCtrl);
+                this.DLLInfo.ItemName = ctrl.ItemName();
+                this._Control = new UserControlUI(ctrl);
 
-                if (_Control.LoadedSuccess)
+                if (this._Control.LoadedSuccess)
                 {
-                    DLLInfo.Panel = _Control;
+                    this.DLLInfo.Panel = this._Control;
                 }
             }
-            return;
-
         }
-        #endregion
-        
+
         public override void SetSettingChangedEvent(SettingChangedEventHandler e)
         {
             if (_Control != null)
-            { 
+            {
                 _Control.SetSettingChangedEvent(e);
             }
         }
@@ -50,7 +42,7 @@ namespace Ui0044
         public override bool IsDefault()
         {
             return _Control.IsDefault();
-         }
+        }
 
         public override bool ExportSettings(object targetResource)
         {
@@ -61,8 +53,5 @@ namespace Ui0044
         {
             return _Control.ImportSettings(targetResource);
         }
-        #region Methods
-
-        #endregion
     }
 }
