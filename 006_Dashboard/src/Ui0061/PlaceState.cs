@@ -47,6 +47,7 @@ namespace Ui0061
 		public string DisplaySubTitle { get; }
 
 		public PlaceStateAssigned() { }
+		public PlaceStateAssigned(bool available) { Available = available; }
 		public PlaceStateAssigned(bool available, string path, string args, string dir, string title, string subtitle)
 		{
 			Available = available;

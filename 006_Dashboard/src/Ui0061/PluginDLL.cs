@@ -38,7 +38,8 @@ namespace Ui0061
 			
 			this._RestoreDefault = () =>
 			{
-				vm.RestoreDefault_Command.Execute();
+				model.SetDefault();
+				vm.ReloadConfig_Command.Execute();
 				vm.InitializeUIState_Command.Execute();
 				return !model.IsConfigCostomized();
 			};

@@ -46,7 +46,7 @@ namespace Ui0061
 			}
 
 			Assign userDefinedAssign = null;
-			if (master.Mode == Mode.Customize)
+			if (master.Mode == HKLMMode.HKCU)
 			{
 				userDefinedAssign = Store.LoadAssign();
 			}
@@ -123,7 +123,7 @@ namespace Ui0061
 			{
 				return false;
 			}
-			if (master.Mode != Mode.Customize)
+			if (master.Mode != HKLMMode.HKCU)
 			{
 				return false;
 			}

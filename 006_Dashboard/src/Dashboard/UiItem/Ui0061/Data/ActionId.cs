@@ -2,7 +2,7 @@
  * Numeric action codes that a programmable button or key can be assigned. Every member sets its
  * value explicitly, so reordering the declarations cannot renumber any of them. NoAction is 0,
  * which is also default(ActionId), so an uninitialised field reads as no action. The real actions
- * run without a gap from 1 to 21.
+ * run without a gap from 1 to 21; Max (22) stands one past them for "no action found".
  */
 namespace Dashboard.UiItem.Ui0061.Data
 {
@@ -125,7 +125,12 @@ namespace Dashboard.UiItem.Ui0061.Data
         ProgrammableButtonsKeys = 21,
 
         /// <summary>
-        /// Unknown stands apart at 99, leaving 22 to 98 unassigned. C# lets any int cast to
+        /// 実アクションの次の値 (該当アクション無し)
+        /// </summary>
+        Max = 22,
+
+        /// <summary>
+        /// Unknown stands apart at 99, leaving 23 to 98 unassigned. C# lets any int cast to
         /// ActionId even when no member matches, so a cast value may be none of these members.
         /// </summary>
         Unknown = 99,

@@ -419,6 +419,10 @@ namespace Dashboard.UiItem.Ui0061.DataStore
             {
                 System.IO.File.Delete(filePath);
             }
+            catch (System.IO.DirectoryNotFoundException)
+            {
+                // データフォルダが無い場合は削除するものが無いので続行する
+            }
             catch (Exception)
             {
                 // データ削除失敗後もここで終わる
