@@ -183,7 +183,7 @@ namespace Ui0069
 
                     SetFanControlCommand.Execute(option);
 
-                    return SelectedFanControl.Value == FanModeSettings.None ? -1 : numerical;
+                    return SelectedFanControl.Value == option ? numerical : -1;
             }
             return -1;
         }

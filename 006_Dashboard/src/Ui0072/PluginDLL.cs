@@ -57,9 +57,9 @@ namespace Ui0072
             };
             _PDAliasCommand = (cmd, args, offline) =>
             {
-                model.PDAliasCommand(cmd, args, offline);
+                int ret = model.PDAliasCommand(cmd, args, offline);
                 vm.PDAliasCommand(cmd, args, offline);
-                return -1;
+                return ret;
             };
 
             if (_control.LoadedSuccess == false)

@@ -51,8 +51,8 @@ namespace Ui0072
                 byte btReadValueFourth = 0x00;
 
                 var result = _misc?.ExecuteEcH8(ref btCom, ExecuteEcH8Cmd, ExecuteEcH8Dat1, ExecuteEcH8Dat2_Write, (byte)(enable ? 0x01 : 0x00), ref btReadValuePrimary, ref btReadValueSecond, ref btReadValueThird, ref btReadValueFourth)
-                    ?? MiscError.THE_FUNCTION_IS_NOT_SUPPORTED;
-                if (result == MiscError.SUCCESS)
+                    ?? MiscError.MISC_UNSUPPORTED;
+                if (result == MiscError.MISC_SUCCESS)
                 {
                     ret = btCom == (byte)0 && btReadValuePrimary == (byte)0;
                 }
@@ -80,7 +80,7 @@ namespace Ui0072
             byte btReadValueFourth = 0x00;
 
             var result = _misc?.ExecuteEcH8(ref btCommandResult, ExecuteEcH8Cmd, ExecuteEcH8Dat1, ExecuteEcH8Dat2_Read, ExecuteEcH8Dat3, ref btReadValuePrimary, ref btReadValueSecond, ref btReadValueThird, ref btReadValueFourth);
-            if (result == MiscError.SUCCESS)
+            if (result == MiscError.MISC_SUCCESS)
             {
                 if (btCommandResult == (byte)0 && btReadValuePrimary == (byte)0)
                 {
@@ -134,7 +134,7 @@ namespace Ui0072
             var result = _misc?.ExecuteEcH8(
                     ref btCommandResult, ExecuteEcH8Cmd, ExecuteEcH8Dat1, ExecuteEcH8Dat2_Read, ExecuteEcH8Dat3
                     , ref btReadValuePrimary, ref btReadValueSecond, ref btReadValueThird, ref btReadValueFourth);
-            return result == MiscError.SUCCESS && btCommandResult == (byte)0 && btReadValuePrimary == (byte)0;
+            return result == MiscError.MISC_SUCCESS && btCommandResult == (byte)0 && btReadValuePrimary == (byte)0;
         }
 
         public bool IsDefault()
@@ -223,7 +223,7 @@ namespace Ui0072
                 byte btReadValueThird = 0x00;
                 byte btReadValueFourth = 0x00;
 
-                if (misc.ExecuteEcH8(ref btCommandResult, ExecuteEcH8Cmd, ExecuteEcH8Dat1, ExecuteEcH8Dat2_Run, ExecuteEcH8Dat3, ref btReadValuePrimary, ref btReadValueSecond, ref btReadValueThird, ref btReadValueFourth) == MiscError.SUCCESS)
+                if (misc.ExecuteEcH8(ref btCommandResult, ExecuteEcH8Cmd, ExecuteEcH8Dat1, ExecuteEcH8Dat2_Run, ExecuteEcH8Dat3, ref btReadValuePrimary, ref btReadValueSecond, ref btReadValueThird, ref btReadValueFourth) == MiscError.MISC_SUCCESS)
                 {
                     hasSuppression = btCommandResult == (byte)0 && btReadValuePrimary == (byte)0;
 
