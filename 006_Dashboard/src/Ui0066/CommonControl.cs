@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dashboard.UiItem.Ui0066.Model;
 using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface;
-using Lorvolin.Cst.CstGatewaySdk_Interface.Exceptions;
+using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface.Exceptions;
 
 namespace Ui0066
 {
@@ -41,9 +41,7 @@ namespace Ui0066
 
             Task.WaitAll(otasks.ToArray());
 
-            if ((ComfortalkGatewayWrapper.Capability[Function.Schedule] != true) &&
-                (ComfortalkGatewayWrapper.Capability[Function.AdvanceSchedule] != true) &&
-                (ComfortalkGatewayWrapper.Capability[Function.CoolDryHeatSchedule] != true))
+            if (!ComfortalkGatewayWrapper.Capability.Values.Any(v => v == true))
             {
                 return false;
             }
@@ -82,7 +80,7 @@ namespace Ui0066
             {
                 return await action;
             }
-            catch (CstGatewaySdkException)
+            catch (ComfortalkGatewaySdkException)
             {
                 return false;
             }

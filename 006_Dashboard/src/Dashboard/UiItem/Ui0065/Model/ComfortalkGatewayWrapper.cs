@@ -7,7 +7,7 @@ namespace Dashboard.UiItem.Ui0065.Model
 {
     class ComfortalkGatewayWrapper
     {
-        private static Lazy<ComfortalkGateway> _instance = new Lazy<ComfortalkGateway>(() => ComfortalkGateway.GetInstance());
+        private static Lazy<ComfortalkGateway> _instance = new Lazy<ComfortalkGateway>(() => (ComfortalkGateway)ComfortalkGateway.GetInstance());
         public static ComfortalkGateway GetInstance()
         {
             return _instance.Value;
@@ -15,9 +15,9 @@ namespace Dashboard.UiItem.Ui0065.Model
 
         public static System.Collections.Generic.Dictionary<Function, bool?> Capability { get; private set; } = new System.Collections.Generic.Dictionary<Function, bool?>
         {
-            { Function.BlurCorrection, null },
-            { Function.LightCorrection, null },
-            { Function.FaceFraming, null }
+            { Function.InternalCameraBlur, null },
+            { Function.InternalCameraBrightnessCorrection, null },
+            { Function.InternalCameraFaceFraming, null }
         };
     }
 }

@@ -81,15 +81,15 @@ namespace Dashboard.UiItem.Ui0065.ViewModel
             EnableExternalDisplayDisable = ExternalDisplayEnable.Select(x => x.HasValue).ToReactiveProperty();
             EnableLookAwayPowerSaving = LookAwayPowerSaving.Select(ewal => ewal.HasValue).ToReactiveProperty();
 
-            CheckCameraBlur = CameraBlur.Select(x => x == CameraSettingType.AlwaysEnable).ToReactiveProperty();
-            CheckCameraLightCorrect = CameraLightCorrect.Select(x => x == CameraSettingType.AlwaysEnable).ToReactiveProperty();
-            CheckCameraFaceFraming = CameraFaceFraming.Select(x => x == CameraSettingType.AlwaysEnable).ToReactiveProperty();
+            CheckCameraBlur = CameraBlur.Select(x => x == CameraSettingType.Enable).ToReactiveProperty();
+            CheckCameraLightCorrect = CameraLightCorrect.Select(x => x == CameraSettingType.Enable).ToReactiveProperty();
+            CheckCameraFaceFraming = CameraFaceFraming.Select(x => x == CameraSettingType.Enable).ToReactiveProperty();
             CheckWaL = WaL.Select(x => x == WalkAwayLockSetting.On).ToReactiveProperty();
             CheckWoA = WoA.Select(x => x == WakeOnApproachSetting.Auto).ToReactiveProperty();
             CheckExternalDisplayDisableWaLWoA = ExternalDisplayEnable.Select(x => x.HasValue && (x & (ExternalDisplayEnableFunction.WAL | ExternalDisplayEnableFunction.WOA)) == 0).ToReactiveProperty();
             CheckExternalDisplayDisableoLD = ExternalDisplayEnable.Select(x => x.HasValue && (x & ExternalDisplayEnableFunction.OLD) == 0).ToReactiveProperty();
             CheckExternalDisplayDisableLookAwayPowerSaving = ExternalDisplayEnable.Select(x => x.HasValue && (x & ExternalDisplayEnableFunction.LAPS) == 0).ToReactiveProperty();
-            CheckLookAwayPowerSaving = LookAwayPowerSaving.Select(x => x == LookAwayPowerSavingSetting.Off).ToReactiveProperty();
+            CheckLookAwayPowerSaving = LookAwayPowerSaving.Select(x => x == LookAwayPowerSavingSetting.On).ToReactiveProperty();
         }
     }
 }

@@ -24,11 +24,11 @@ namespace Dashboard.UiItem.Ui0066.Model
         /// </summary>
         public static Dictionary<Function, bool?> Capability { get; private set; } = new Dictionary<Function, bool?>()
         {
-            { Function.FEATURES_FUNCTION_SPK_EQUALIZER      , null },
-            { Function.FEATURES_FUNCTION_SPK_NOISE_CANCEL   , null },
-            { Function.FEATURES_FUNCTION_SPK_NOISE_CANCEL_2 , null },
-            { Function.FEATURES_FUNCTION_MIC_NOISE_CANCEL   , null },
-            { Function.FEATURES_FUNCTION_MIC_NOISE_CANCEL_2 , null },
+            { Function.InternalSpeakerEqualizer   , null },
+            { Function.InternalSpeakerNoiseCancel , null },
+            { Function.InternalMicEffect          , null },
+            { Function.InternalMicNoiseCancelUni  , null },
+            { Function.InternalMicNoiseCancelOmni , null },
         };
     }
 }

@@ -1,7 +1,5 @@
-using Dashboard.UiItem.Ui0066.Lib.Component;
 using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface;
 using MvvmCommon;
-using MvvmCommon.Lib;
 using System;
 using System.Linq;
 
@@ -41,7 +39,7 @@ namespace Dashboard.UiItem.Ui0066.Model
             string main = "", 
             string sub = "",
             bool hasnoicecancel= false,
-            MicNoiseCancel? noisecancel = MicNoiseCancel.Off,
+            MicNoiseCancel? noisecancel = MicNoiseCancel.Disable,
             Action<MicDirection> actEffect = null,
             Action<MicDirection> actNoiseCancel = null)
         {
@@ -57,7 +55,7 @@ namespace Dashboard.UiItem.Ui0066.Model
             IsChecked = effect.Select<MicDirection?, bool>(e => e == Effect).ToReactiveProperty();
             IsEnabled = effect.Select(e => e.HasValue).ToReactiveProperty();
             IsEnabledNoiseCancel = ObservableHelper.CombineLatestAny(IsChecked, NoiseCancel, (chk, nc) => chk && nc.HasValue).ToReactiveProperty();
-            IsCheckedNoiseCancel = NoiseCancel.Select(e => e == MicNoiseCancel.On).ToReactiveProperty();
+            IsCheckedNoiseCancel = NoiseCancel.Select(e => e == MicNoiseCancel.Enable).ToReactiveProperty();
             OnEffectChanged.SubscribeMethod(() =>
             {
                 _actEffect?.Invoke(Effect);

@@ -1,6 +1,4 @@
-using Dashboard.UiItem.Ui0066.Lib.Component;
 using MvvmCommon;
-using MvvmCommon.Lib;
 using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface;
 using System;
 using System.Linq;

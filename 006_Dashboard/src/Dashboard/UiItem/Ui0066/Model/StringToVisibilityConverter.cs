@@ -1,5 +1,4 @@
 using Dashboard.UiItem.Ui0066.ViewModel;
-using Dashboard.UiItem.Ui0066.Lib.Component;
 using MvvmCommon;
 using System;
 

@@ -67,15 +67,15 @@ namespace Dashboard.UiItem.Ui0066.ViewModel
         {
             DB = context;
 
-            OnMicEffect.SubscribeMethod(() => micAction?.Invoke(MicDirection.MIC_DIRECTION_EFFECT));
+            OnMicEffect.SubscribeMethod(() => micAction?.Invoke(MicDirection.Uni | MicDirection.Omni | MicDirection.ASR | MicDirection.Record));
 
             OnSpkNoiseCancel.SubscribeMethod(() => spkAction?.Invoke());
 
-            IsEnableEffect                  = Effect.Select                     (x => x != null && x != MicDirection.MIC_DIRECTION_ALL).ToReactiveProperty();
+            IsEnableEffect                  = Effect.Select                     (x => x != null && x != MicDirection.Undefined).ToReactiveProperty();
             IsEnabledSpkNoiseCancel         = SpkNoiseCancel.Select             (x => x != null               ).ToReactiveProperty();
-            IsCheckedSpkNoiseCancel         = SpkNoiseCancel.Select             (x => x == SpeakerNoiseCancel.SPEAKER_NOISE_CANCEL_ON).ToReactiveProperty();
+            IsCheckedSpkNoiseCancel         = SpkNoiseCancel.Select             (x => x == SpeakerNoiseCancel.Enable).ToReactiveProperty();
 
-            IsEnableEqualizer               = Equalizer.Select                  (x => x != null && x != SpeakerPreset.SPEAKER_PRESET_USER).ToReactiveProperty();
+            IsEnableEqualizer               = Equalizer.Select                  (x => x != null && x != SpeakerPreset.Undefined).ToReactiveProperty();
             IsShowSpeakerGroup              = IsShowSpeakerNoiseCancelGroup.CombineLatestAny(IsShowEqualizerGroup, (nc,eq) => nc | eq).ToReactiveProperty();
         }
     }
