@@ -39,7 +39,8 @@ namespace Lorvolin.Cst.CstGatewaySdk_Interface
     public enum OnlookerDetectionSetting
     {
         Off,
-        On,
+        Blur,
+        Popup,
     }
 
     /// <summary>
