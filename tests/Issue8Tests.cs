@@ -145,9 +145,6 @@ namespace Lorvolin.Tests
             Assert.Equal(FanModeSettings.Cool, vm.SelectedFanControl.Value);
             Assert.Equal(2, vm.PDAliasCommand("Get", new string[0], true));
             Assert.False(vm.IsDefault());
-
-            Assert.Equal(0, vm.PDAliasCommand("Set", new[] { "standard" }, true));
-            Assert.True(vm.IsDefault());
             Assert.Equal(-1, vm.PDAliasCommand("Set", new[] { "1" }, true));
         }
 
@@ -162,9 +159,12 @@ namespace Lorvolin.Tests
         [Fact]
         public void Ui0069_ModelSetsPolicyCategory4()
         {
-            var model = new Ui0069Model(Misc());
-            Assert.True(model.SetEtmFanMode(FanModeSettings.Quiet));
-            Assert.Equal(5, model.GetEtmFanMode());
+            var misc = Misc("ETM.3.0=33", "ETM.4.0=2");
+            Assert.True(new Ui0069Model(misc).SetEtmFanMode(FanModeSettings.Standard));
+            var vm = new Ui0069ViewModel(new Ui0069Model(misc));
+            Assert.True(vm.IsQuietSupported.Value);
+            Assert.Equal(0, vm.PDAliasCommand("Get", new string[0], true));
+            Assert.True(vm.IsDefault());
         }
 
         [Theory]

@@ -1,7 +1,6 @@
 using Dashboard;
 using Dashboard.UiItem.Ui0065.Model;
 using Dashboard.UiItem.Ui0065.ViewModel;
-using Dashboard.UiItem.Ui0066.Model;
 using Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface;
 using Lorvolin.Cst.CstGatewaySdk_Interface;
 using MvvmCommon;
@@ -91,7 +90,7 @@ namespace Ui0065
             if (def.HasValue)
             {
                 var d = (T)Enum.ToObject(typeof(T), def.Value);
-                _vm.Defaults.Add(new CheckDefault<T?>(typeof(T), value, d, visible));
+                _vm.Defaults.Add(new Dashboard.UiItem.Ui0066.Model.CheckDefault<T?>(typeof(T), value, d, visible));
                 _restore.Add(() => Get(() => setter(d)));
             }
         }
