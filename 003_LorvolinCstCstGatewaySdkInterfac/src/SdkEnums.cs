@@ -39,8 +39,8 @@ namespace Lorvolin.Cst.CstGatewaySdk_Interface
     public enum OnlookerDetectionSetting
     {
         Off,
-        Blur,
         Popup,
+        Blur,
     }
 
     /// <summary>
