@@ -110,6 +110,17 @@ namespace Lorvolin.Tests
         }
 
         [Fact]
+        public void Ui0065_ChecksFollowTheSettingsThatAreOn()
+        {
+            var vm = new Ui0065ViewModel(null);
+            vm.LookAwayPowerSaving.Value = LookAwayPowerSavingSetting.On;
+            vm.CameraBlur.Value = Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface.CameraSettingType.Enable;
+            Assert.True(vm.CheckLookAwayPowerSaving.Value && vm.CheckCameraBlur.Value);
+            vm.LookAwayPowerSaving.Value = LookAwayPowerSavingSetting.Off;
+            Assert.False(vm.CheckLookAwayPowerSaving.Value);
+        }
+
+        [Fact]
         public void CheckDefault_ComparesOnlyWhenEnabled()
         {
             var value = new ReactiveProperty<int>(1, DispatchType.CalledThread);
