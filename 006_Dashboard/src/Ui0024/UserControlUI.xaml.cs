@@ -107,6 +107,12 @@ namespace Ui0024
             return true;
         }
 
+        public int PDAliasCommand(string cmd, string[] args, bool offline)
+        {
+            // no command of its own ("Default" is answered by BaseItems)
+            return -1;
+        }
+
 
         private void ChkBox_Custom_Checked(object sender, RoutedEventArgs e)
         {
