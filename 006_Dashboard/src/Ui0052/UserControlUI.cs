@@ -92,7 +92,7 @@ namespace Ui0052
 				.ToReactiveProperty();
 
 			this.InitializeComponent();
-			DC.CurrentConfig.Subscribe(new AnonymousObserver<ActivePenConfig>(ShowConfig, ex => { }, () => { }));
+			DC.CurrentConfig.Subscribe(ShowConfig, ex => { }, () => { });
 
 			// On failure the constructor returns with LoadedSuccess false and no timer; every
 			// refresh then returns before touching the timer.
