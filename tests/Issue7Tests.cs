@@ -5,9 +5,6 @@ using Microsoft.Win32;
 using Ui0057.Model;
 using Xunit;
 
-// Tests here and in other files set process-wide state (MiscSettings.FilePath, MONO_REGISTRY_PATH): run them one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Lorvolin.Tests
 {
     public class Issue7Tests
