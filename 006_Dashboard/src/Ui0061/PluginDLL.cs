@@ -15,7 +15,7 @@ namespace Ui0061
 
 		public PluginDLL(InfoXmlSerializerUiItemModel ui, ref DashboardDateContext GlobalDataContext)
 		{
-			if (GlobalDataContext.UiItems.Where(uiItems => uiItems.UiItem.GetType() == typeof(Ui0059.PluginDLL)).Count() > 0)
+			if (GlobalDataContext.UiItems.Where(uiItems => uiItems.UiItem.GetType().FullName == "Ui0059.PluginDLL").Count() > 0)
 			{
 				return;
 			}
