@@ -652,13 +652,13 @@ public partial class TopPage : Window
                 {
                     if (_DashboardDataContext.RestoreDefaultMode)
                         debugInfoStr += @"UiItem : " + Debug.StrUiName + @", LoadSucess : " +
-                                        Debug.bSuccess + @", Time(ms) : " + Debug.Time.Milliseconds +
+                                        Debug.bSuccess + @", Time(ms) : " + (int)Debug.Time.TotalMilliseconds +
                                         @", RestoreDefault : " + Debug.bRestoreDefault + "\n";
                     else
                         debugInfoStr += @"UiItem : " + Debug.StrUiName + @", Sucess : " + Debug.bSuccess +
                                         @", Time(ms) : " +
-                                        Debug.Time.Milliseconds + "\n";
-                    Time += Debug.Time.Milliseconds;
+                                        (int)Debug.Time.TotalMilliseconds + "\n";
+                    Time += (int)Debug.Time.TotalMilliseconds;
                 }
 
                 debugInfoStr += @"Total(ms) : " + Time;
