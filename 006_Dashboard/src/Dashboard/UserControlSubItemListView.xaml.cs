@@ -138,7 +138,7 @@ namespace Dashboard
         public void SubItem_PseudoClicked()
         {
             // SubItemsの個数
-            //  Row,ColumDefinitionは1固定
+            //  RowDefinitionは2固定
             //  MainItemの正面のSubItemsが対象
             if (GridSubItem.RowDefinitions.Count != 2)
             {
