@@ -1,45 +1,37 @@
-using System.Diagnostics.CodeAnalysis;
 using Dashboard;
 
-
-namespace Ui0044
+namespace Ui0065
 {
     public class PluginDLL : BaseItems
     {
-        #region Fields
         private UserControlUI _Control;
-        #endregion
-
-        #region Constructors
 
         public PluginDLL(InfoXmlSerializerUiItemModel ui, ref DashboardDateContext GlobalDataContext)
         {
             DLLInfo.DisplayHelpIcon = true;
-            DLLInfo.HelpLink = Dashboard.Properties.Resources.UI0044_HelpLink;
+            DLLInfo.HelpLink = Dashboard.Properties.Resources.UI0065_HelpLink;
+            DLLInfo.DisplayRestoreButton = true;
+            var commonControl = new CommonControl(ui);
+            DLLInfo.Initialized = commonControl.Load(ref GlobalDataContext);
 
-            CommonControl CommnCtrl = new CommonControl(ui);
-            DLLInfo.Initialized = CommnCtrl.Load(ref GlobalDataContext);
             if (DLLInfo.Initialized)
             {
-                DLLInfo.ItemName = CommnCtrl.ItemName();
-                _Control = new UserControlUI(CommnCtrl);
-
+                DLLInfo.ItemName = commonControl.ItemName();
+                _Control = new UserControlUI(commonControl);
                 if (_Control.LoadedSuccess)
                 {
                     DLLInfo.Panel = _Control;
                 }
+                else
+                {
+                    DLLInfo.Initialized = false;
+                }
             }
-            return;
-
         }
-        #endregion
-        
+
         public override void SetSettingChangedEvent(SettingChangedEventHandler e)
         {
-            if (_Control != null)
-            { 
-                _Control.SetSettingChangedEvent(e);
-            }
+            _Control?.SetSettingChangedEvent(e);
         }
 
         public override bool RestoreDefault()
@@ -50,7 +42,7 @@ namespace Ui0044
         public override bool IsDefault()
         {
             return _Control.IsDefault();
-         }
+        }
 
         public override bool ExportSettings(object targetResource)
         {
@@ -61,8 +53,5 @@ namespace Ui0044
         {
             return _Control.ImportSettings(targetResource);
         }
-        #region Methods
-
-        #endregion
     }
 }
