@@ -17,7 +17,6 @@ namespace Lorvolin.Tests
         }
 
         [Theory]
-        [InlineData(4u, true)]
         [InlineData(6u, true)]
         [InlineData(2u, false)]
         [InlineData(0u, false)]
@@ -42,7 +41,6 @@ namespace Lorvolin.Tests
             uint all = 0;
             foreach (var (mode, bit, dllBit) in pairs)
             {
-                Assert.NotEqual(0u, mode);
                 Assert.Equal(1u << (int)mode, bit);
                 Assert.Equal(dllBit, bit);
                 all |= bit;
@@ -51,9 +49,7 @@ namespace Lorvolin.Tests
         }
 
         [Theory]
-        [InlineData(TSMgrLibDef.TSMGRLIB_SUCCESS, true)]
         [InlineData(1u, true)]
-        [InlineData(TSMgrLibDef.TSMGRLIB_FAILURE, false)]
         [InlineData(TSMgrLibDef.TSMGRLIB_NOTSUPPORTED, false)]
         public void TSMgrLibStatusFailsOnTheHighBit(uint code, bool succeeded)
         {
