@@ -19,16 +19,17 @@ namespace Lorvolin.Tests
             Directory.CreateDirectory(dir);
             string exe = Path.Combine(dir, "tool.exe");
             File.WriteAllText(exe, "");
-            File.WriteAllText(Path.Combine(dir, "a.xml"), App(exe, 5, true, "P5"));
-            File.WriteAllText(Path.Combine(dir, "b.xml"), App(exe, 1, true, "P1"));
+            File.WriteAllText(Path.Combine(dir, "a.xml"), App(exe, 2, true, "P2"));
+            File.WriteAllText(Path.Combine(dir, "b.xml"), App(exe, 3, true, "P3"));
             File.WriteAllText(Path.Combine(dir, "c.xml"), App(Path.Combine(dir, "none.exe"), 0, true, "Missing"));
-            File.WriteAllText(Path.Combine(dir, "d.xml"), App(exe, 2, false, "Hidden"));
+            File.WriteAllText(Path.Combine(dir, "d.xml"), App(exe, 1, true, "P1"));
             File.WriteAllText(Path.Combine(dir, "e.xml"), "<UiAppsInfo><Priority>");
+            File.WriteAllText(Path.Combine(dir, "f.xml"), App(exe, 0, false, "Hidden"));
 
             var xml = new XmlUtilData();
             await xml.LoadData(Path.Combine(dir, "Ui0034.dll"));
 
-            Assert.Equal(new[] { "P1", "P5" }, xml._appsInfo.Select(a => a.GetTitle("en")));
+            Assert.Equal(new[] { "P1", "P2", "P3" }, xml._appsInfo.Select(a => a.GetTitle("en")));
             Directory.Delete(dir, true);
         }
 
