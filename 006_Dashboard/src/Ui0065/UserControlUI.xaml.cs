@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
+using static Ui0066.UserControlUI;
 using CstFunction = Lorvolin.Cst.CstGatewaySdk_Interface.Function;
 using Function = Lorvolin.Comfortalk.ComfortalkGatewaySdk_Interface.Function;
 using Res = Dashboard.Properties.Resources;
@@ -92,18 +93,6 @@ namespace Ui0065
                 var d = (T)Enum.ToObject(typeof(T), def.Value);
                 _vm.Defaults.Add(new Dashboard.UiItem.Ui0066.Model.CheckDefault<T?>(typeof(T), value, d, visible));
                 _restore.Add(() => Get(() => setter(d)));
-            }
-        }
-
-        private static T? Get<T>(Func<Task<T>> getter) where T : struct
-        {
-            try
-            {
-                return Task.Run(getter).Result;
-            }
-            catch (Exception)
-            {
-                return null;
             }
         }
 

@@ -80,7 +80,7 @@ namespace Ui0066
             }
         }
 
-        private static T? Get<T>(Func<Task<T>> getter) where T : struct
+        internal static T? Get<T>(Func<Task<T>> getter) where T : struct
         {
             try
             {
