@@ -1,5 +1,6 @@
 // Stand-in for the vendor's Comfortalk gateway SDK (ComfortalkGatewaySdk.dll), which ComfortalkGateway loads by
-// reflection from Lorvolin\Comfortalk under Program Files. Keeps each setting in memory, starting at its default.
+// reflection from Lorvolin\Comfortalk under Program Files. Keeps each setting in memory, starting at its default;
+// the members the gateway never calls throw NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -31,7 +32,6 @@ namespace Lorvolin.Comfortalk.ComfortalkGateway.COMFORTABLE
         };
 
         private readonly Dictionary<string, int> _values = new Dictionary<string, int>(Defaults);
-        private readonly Dictionary<string, Action> _callbacks = new Dictionary<string, Action>();
 
         private async Task<int> Read(string funcName)
         {
@@ -45,8 +45,6 @@ namespace Lorvolin.Comfortalk.ComfortalkGateway.COMFORTABLE
             if (!_values.ContainsKey(funcName))
                 throw new NotSupportFunctionException(funcName);
             _values[funcName] = value;
-            foreach (Action callback in _callbacks.Values)
-                callback();
             return true;
         }
 
@@ -56,9 +54,9 @@ namespace Lorvolin.Comfortalk.ComfortalkGateway.COMFORTABLE
                 throw new PlugedEarphoneJackException();
         }
 
-        public void RegisterCallback(Action callbackProc, string Key) => _callbacks[Key] = callbackProc;
+        public void RegisterCallback(Action callbackProc, string Key) => throw new NotSupportedException();
 
-        public void UnregisterCallback(string Key) => _callbacks.Remove(Key);
+        public void UnregisterCallback(string Key) => throw new NotSupportedException();
 
         public async Task<bool> GetFuncAvailabilityAsync(string funcName) => _values.ContainsKey(funcName) ? true : throw new NotSupportFunctionException(funcName);
 
@@ -105,12 +103,6 @@ namespace Lorvolin.Comfortalk.ComfortalkGateway.COMFORTABLE
             return value;
         }
 
-        public async Task<bool> SetDefaultAllAsync()
-        {
-            CheckEarphoneJack();
-            foreach (KeyValuePair<string, int> item in Defaults)
-                await Write(item.Key, item.Value);
-            return true;
-        }
+        public Task<bool> SetDefaultAllAsync() => throw new NotSupportedException();
     }
 }

@@ -7,11 +7,6 @@ namespace Lorvolin.Cst.CstGatewaySdk_Interface.Exceptions
     /// </summary>
     public class CstGatewaySdkException : Exception
     {
-        public CstGatewaySdkException()
-            : base()
-        {
-        }
-
         public CstGatewaySdkException(string message)
             : base(message)
         {
