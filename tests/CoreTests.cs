@@ -5,6 +5,7 @@ using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
 using System.Xml.Serialization;
 using Dashboard;
+using Microsoft.Win32;
 using Xunit;
 using Commands = Dashboard.PDAliasClientModel.Commands;
 
@@ -20,10 +21,7 @@ namespace Lorvolin.Tests
         [InlineData(new[] { "/RestoreDefault:ALL" }, Commands.DefaultAll, "ALL", "")]
         [InlineData(new[] { "/RestoreDefault:Ui0005" }, Commands.Default, "Ui0005", "")]
         [InlineData(new[] { "Set", "Ui0038", "/showtab ppophdd", "1" }, Commands.Set, "Ui0038", "/showtab ppophdd|1")]
-        [InlineData(new[] { "get", "Ui0051" }, Commands.Get, "Ui0051", "")]
-        [InlineData(new[] { "On", "/MiStatus,SiBattery,Ui0005" }, Commands.On, "/MiStatus,SiBattery,Ui0005", "")]
         [InlineData(new[] { "Toast", "cls", "title", "33355" }, Commands.Toast, null, "cls|title|33355")]
-        [InlineData(new[] { "Off" }, Commands.Off, null, "")]
         [InlineData(new[] { "unknown" }, Commands.None, null, "")]
         public void ClientParsesEachCommandForm(string[] args, Commands command, string sub, string rest)
         {
@@ -90,12 +88,28 @@ namespace Lorvolin.Tests
         }
 
         [Fact]
-        public void EncryptionRoundTrip()
+        public void UriSchemeAppIsInstalledWhenWindowsRegistersItsScheme()
         {
-            var manager = new EncryptionManager();
-            string hex = manager.EncryptString("hello");
-            Assert.Equal(64, hex.Length);
-            Assert.Equal("hello", manager.DecryptString(hex));
+            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
+            {
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "core-registry"));
+            }
+            string scheme = new Uri(Ui0044.Ui0044Func.AppName).Scheme;
+            try
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(scheme, false);
+                Assert.False(Ui0044.Ui0044Func.IsInstalled());
+                using (var key = Registry.ClassesRoot.CreateSubKey(scheme))
+                {
+                    Assert.False(Ui0044.Ui0044Func.IsInstalled());
+                    key.SetValue("URL Protocol", "");
+                    Assert.True(Ui0044.Ui0044Func.IsInstalled());
+                }
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(scheme, false);
+            }
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using MvvmCommon;
 using Xunit;
 
@@ -23,6 +25,40 @@ namespace Lorvolin.Tests
             Assert.Equal(new[] { 1, 2 }, seen);
             Assert.Equal(new[] { "Value", "Value" }, changed);
             Assert.Equal(3, property.Value);
+        }
+
+        [Fact]
+        public void DefaultModeNotifiesAtOnceOnItsOwnThreadAndPostsFromAnother()
+        {
+            SynchronizationContext saved = SynchronizationContext.Current;
+            var created = new HeldContext();
+            try
+            {
+                SynchronizationContext.SetSynchronizationContext(created);
+                var property = new ReactiveProperty<int>();
+                SynchronizationContext.SetSynchronizationContext(new HeldContext());
+                var changed = 0;
+                property.PropertyChanged += (s, e) => changed++;
+
+                property.Value = 1;
+                Assert.Equal(1, changed);
+
+                Task.Run(() => property.Value = 2).Wait();
+                Assert.Equal(1, changed);
+                created.Posted.ForEach(post => post());
+                Assert.Equal(2, changed);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(saved);
+            }
+        }
+
+        private class HeldContext : SynchronizationContext
+        {
+            public readonly List<System.Action> Posted = new List<System.Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => Posted.Add(() => d(state));
         }
 
         [Fact]

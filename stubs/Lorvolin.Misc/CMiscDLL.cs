@@ -5,7 +5,8 @@
  *   Model.MODEL_NO_ID=...                          GetModelNumber, one key per MiscModelNoType (missing: "")
  *   Device.800A.8A33=settingType,v1,v2,v3,v4       GetDeviceEnableDisable(type 0x800A, sub type 0x8A33)
  *   NVRAM.130=type,value                           GetNVRAMConfig
- *   ETM.3.0=v1,v2,v3,v4,v5                         GetETMSettings / SetETMPolicy (command 3, sub command 0)
+ *   ETM.3.0=v1,v2,v3,v4,v5                         GetETMSettings (command 3, sub command 0)
+ *   ETM.4.0=v1,v2,v3,v4                            SetETMPolicy (command 4, sub command 0), read back by GetETMSettings
  *   EC.C0.EE.00.00=error,cmd,dat1,dat2,dat3        ExecuteEcH8 reply to command C0 with data EE, 00, 00
  * Missing numbers read as 0, and every call succeeds.
  */

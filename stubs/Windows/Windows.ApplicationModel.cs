@@ -54,6 +54,11 @@ namespace Windows.ApplicationModel
 
     public sealed class AppInfo
     {
+        internal AppInfo(string packageFamilyName)
+        {
+            PackageFamilyName = packageFamilyName;
+        }
+
         public string PackageFamilyName { get; }
     }
 }

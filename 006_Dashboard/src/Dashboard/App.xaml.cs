@@ -233,7 +233,7 @@ namespace Dashboard
             {
 
                 //	If there is a request to reset the default mode, 
-                //	Admins are not allowed(fixed at start)
+                //	only admins are allowed(fixed at start)
                 if (RestoreDefaultMode == true)
                 {
                     MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_RESTORE_DEFAULT, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK, MessageBoxImage.Asterisk);

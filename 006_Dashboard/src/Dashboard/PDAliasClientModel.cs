@@ -124,6 +124,7 @@ namespace Dashboard
                         if (Command == Commands.On && !string.IsNullOrEmpty(SubCommand))
                         {
                             string[] options = Regex.Replace(SubCommand, @"^[/-](.*)$", "$1").Split(',');
+                            channel.Foreground();
                             ExitCode = channel.Navigate(options.ElementAtOrDefault(0), options.ElementAtOrDefault(1), options.ElementAtOrDefault(2));
                         }
                         else

@@ -2,9 +2,9 @@
  * A bindable value that is also an observable stream of itself. Setting Value to a different value
  * raises PropertyChanged("Value") and pushes the value to every subscriber; a new subscriber gets
  * the current value at once. With DispatchType.CalledThread the notifications run on the thread
- * that sets Value; with CurrentThread (the default) they are posted to the synchronization
- * context of the thread that created the property, such as the WPF dispatcher, when Value is set
- * from another thread.
+ * that sets Value; with CurrentThread (the default) they run at once on the thread that created
+ * the property and are posted to its synchronization context, such as the WPF dispatcher, when
+ * Value is set from another thread.
  */
 namespace MvvmCommon;
 
@@ -18,6 +18,7 @@ public class ReactiveProperty<T> : IObservable<T>, INotifyPropertyChanged
 {
     private readonly List<IObserver<T>> _observers = new List<IObserver<T>>();
     private readonly SynchronizationContext _context;
+    private readonly int _threadId = Thread.CurrentThread.ManagedThreadId;
     private T _value;
 
     public event PropertyChangedEventHandler PropertyChanged;
@@ -40,7 +41,7 @@ public class ReactiveProperty<T> : IObservable<T>, INotifyPropertyChanged
             if (EqualityComparer<T>.Default.Equals(_value, value))
                 return;
             _value = value;
-            if (_context == null || _context == SynchronizationContext.Current)
+            if (_context == null || Thread.CurrentThread.ManagedThreadId == _threadId)
                 Notify(value);
             else
                 _context.Post(_ => Notify(value), null);
