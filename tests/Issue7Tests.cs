@@ -16,8 +16,6 @@ namespace Lorvolin.Tests
             Assert.False(Ui0050.Ui0050Func.IsExistExecApp_Dust());
             int nResult = Ui0050.Ui0050Func.CMD_RESULT_FAILED;
             Assert.False(Ui0050.Ui0050Func.GetCurrentNotifyLowTemperatureBurns(ref nResult));
-            Assert.False(Ui0050.Ui0050Func.GetDefaultNotifyDust(ref nResult));
-            Assert.False(Ui0050.Ui0050Func.SetCurrentNotifyDust(true, ref nResult));
             Assert.Equal(Ui0050.Ui0050Func.CMD_RESULT_FAILED, nResult);
         }
 

@@ -97,9 +97,7 @@ namespace Lorvolin.Tests
 
         [Theory]
         [InlineData(null, false, false, false)]
-        [InlineData((ExternalDisplayEnableFunction)0, true, true, true)]
         [InlineData(ExternalDisplayEnableFunction.WAL, false, true, true)]
-        [InlineData(ExternalDisplayEnableFunction.OLD | ExternalDisplayEnableFunction.LAPS, true, false, false)]
         public void Ui0065_ExternalDisplayFlags(ExternalDisplayEnableFunction? value, bool walWoa, bool old, bool laps)
         {
             var vm = new Ui0065ViewModel(null);

@@ -144,6 +144,7 @@ namespace Ui0065
         {
             _restore.ForEach(restore => restore());
             Reload();
+            _SettingChangedEvent?.Invoke(this, null);
             return IsDefault();
         }
 

@@ -185,6 +185,7 @@ namespace Ui0066
                 }
             }
             Reload();
+            _SettingChangedEvent?.Invoke(this, null);
             return IsDefault();
         }
 
