@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks;
 using MvvmCommon;
 using Xunit;
 
@@ -43,7 +42,9 @@ namespace Lorvolin.Tests
                 property.Value = 1;
                 Assert.Equal(1, changed);
 
-                Task.Run(() => property.Value = 2).Wait();
+                var other = new Thread(() => property.Value = 2);
+                other.Start();
+                other.Join();
                 Assert.Equal(1, changed);
                 created.Posted.ForEach(post => post());
                 Assert.Equal(2, changed);
