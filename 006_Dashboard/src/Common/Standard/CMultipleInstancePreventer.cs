@@ -1,9 +1,11 @@
 /*
  * Creates a named mutex to find out whether another holder already has it, optionally in the
  * "Global\\" kernel namespace, which is visible across sessions. GetMutex checks the name, creates
- * the mutex with initial ownership, and succeeds only when this call created it. ReleaseMutex,
- * Dispose and the finalizer all release and close it, but only while ownership is held, so calling
- * them again does nothing.
+ * the mutex with initial ownership, and succeeds only when this call created it; otherwise it closes
+ * the handle at once. ReleaseMutex, Dispose and the finalizer all release and close it, but only
+ * while ownership is held, so calling them again does nothing. The finalizer runs on a thread that
+ * does not own the mutex; where the release fails there, the mutex is left to the OS, which
+ * releases it when the owner ends.
  */
 using System;
 using System.Threading;
@@ -27,7 +29,14 @@ namespace Common.Standard
         /// デスストラクタの生成
         ~CMultipleInstancePreventer()
         {
-            ReleaseMutex();
+            try
+            {
+                ReleaseMutex();
+            }
+            catch (ApplicationException)
+            {
+                // The finalizer thread does not own the mutex; the OS releases it when the owner ends.
+            }
         }
 
         /// オブジェクト破棄の関数
@@ -88,6 +97,8 @@ namespace Common.Standard
 
             if (this.mHasMutexOwnership == false)
             {
+                mMutexObject.Close();
+                mMutexObject = null;
                 return false;
             }
 
