@@ -119,15 +119,19 @@ namespace Dashboard
 					object regVal = key.GetValue("Startup");
 					if (regVal == null)
 					{
-						Process runProcess = System.Diagnostics.Process.Start("LorvolinPcSettings.exe", "/StartUp");
-						runProcess.WaitForExit(10000);  //	10Second
+						using (Process runProcess = System.Diagnostics.Process.Start("LorvolinPcSettings.exe", "/StartUp"))
+						{
+							runProcess.WaitForExit(10000);  //	10Second
+						}
 					}
 					else
 					{
 						if (int.Parse(regVal.ToString()) != 1)
 						{
-							Process runProcess = System.Diagnostics.Process.Start("LorvolinPcSettings.exe", "/StartUp");
-							runProcess.WaitForExit(10000);  //	10Second
+							using (Process runProcess = System.Diagnostics.Process.Start("LorvolinPcSettings.exe", "/StartUp"))
+							{
+								runProcess.WaitForExit(10000);  //	10Second
+							}
 						}
 					}
 				}
