@@ -710,8 +710,8 @@ namespace Dashboard
             _StyleControlTopMargin.Top = _HeightMargin * Cheight;
             _StyleControlBottomMargin.Bottom = _HeightMargin * Cheight;
             _StyleControlLeftTopMargin.Left = _WidthMargin;
-            _StyleControlLeftTopMargin.Top = _WidthMargin * Cheight;
-            _StyleControlLeftTopBottomMargin.Top = _WidthMargin * Cheight;
+            _StyleControlLeftTopMargin.Top = _HeightMargin * Cheight;
+            _StyleControlLeftTopBottomMargin.Top = _HeightMargin * Cheight;
             _StyleControlLeftTopBottomMargin.Left = _WidthMargin;
             _StyleControlLeftTopBottomMargin.Bottom = _HeightMargin * Cheight;
             _StyleControlLeftTopBottomRightMargin.Top = _HeightMargin * Cheight;
@@ -878,6 +878,7 @@ namespace Dashboard
             OnPropertyChanged("StyleControlTopMarginNarrow");
             OnPropertyChanged("StyleControlBottomMarginNarrow");
             OnPropertyChanged("StyleControlLeftTopMarginNarrow");
+            OnPropertyChanged("StyleControlLeftTopBottomMarginNarrow");
 
             OnPropertyChanged("StyleUiContentPadding");
 
