@@ -36,7 +36,7 @@ namespace Dashboard
             FontImageProperty = DependencyProperty.Register("FontImage", typeof(string), typeof(MainItemButton), new UIPropertyMetadata(""));
             ImageSourceProperty = DependencyProperty.Register("ImageSource", typeof(ImageSource), typeof(MainItemButton), new UIPropertyMetadata(null));
             ImageSourcePressedProperty = DependencyProperty.Register("ImageSourcePressed", typeof(ImageSource), typeof(MainItemButton), new UIPropertyMetadata(null));
-            SelectedProperty = DependencyProperty.Register("Selected", typeof(bool), typeof(MainItemButton), new UIPropertyMetadata(null));
+            SelectedProperty = DependencyProperty.Register("Selected", typeof(bool), typeof(MainItemButton), new UIPropertyMetadata(false));
         }
 
         public string Text
@@ -67,6 +67,16 @@ namespace Dashboard
         {
             set { SetValue(SelectedProperty, value); }
             get { return (bool)GetValue(SelectedProperty); }
+        }
+
+        /// <summary>
+        /// タッチパネルに指を触れた時の処理。
+        /// </summary>
+        /// <param name="e">タッチパネルの処理に関する引数。</param>
+        protected override void OnPreviewTouchDown(TouchEventArgs e)
+        {
+            ReleaseCurrentDevice();
+            CaptureCurrentDevice(e);
         }
 
         /// <summary>
