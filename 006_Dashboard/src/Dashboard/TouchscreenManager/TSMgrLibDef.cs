@@ -56,7 +56,7 @@ namespace Dashboard.TouchscreenManager
             /// 例外の理由を示すメッセージと、  このExceptionの生成に関係するInnerExceptionを指定します。
             /// </summary>
             public FailedException(string message, Exception inner)
-              : base(message)
+              : base(message, inner)
             {
             }
         }
@@ -88,7 +88,7 @@ namespace Dashboard.TouchscreenManager
             /// 例外の理由を示すメッセージと、  このExceptionの生成に関係するInnerExceptionを指定します。
             /// </summary>
             public ExclusionException(string message, Exception inner)
-              : base(message)
+              : base(message, inner)
             {
             }
         }
