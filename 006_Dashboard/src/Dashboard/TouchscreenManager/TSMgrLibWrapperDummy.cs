@@ -20,6 +20,7 @@ namespace Dashboard.TouchscreenManager
         // 以下テストケース設定データ
         //
         private uint _requestmode;
+        private readonly object _modeLock = new object();
         private bool _isDisableWithDisplay;
         private bool _isDisableWithDisplay_default;
         private bool _isDisableWithDock;
@@ -151,12 +152,21 @@ namespace Dashboard.TouchscreenManager
         /// <returns>処理結果</returns>
         public bool SetRequestMode(UInt32 mode)
         {
-            this._requestmode = mode;
+            lock (this._modeLock)
+            {
+                this._requestmode = mode;
+            }
             Task.Run(async () =>
             {
                 await Task.Delay(2000);
-                this._lastmode = this._requestmode;
-                this._requestmode = 0;
+                lock (this._modeLock)
+                {
+                    if (this._requestmode == mode)
+                    {
+                        this._lastmode = mode;
+                        this._requestmode = 0;
+                    }
+                }
                 this.callbackHandler?.Invoke();
             });
             return true;
