@@ -53,7 +53,7 @@ namespace Dashboard.UiItem.Ui0061.DataStore
                             master.Place.PlaceRecords.Add(new PlaceRecord {
                                 PlaceId = subKey,
                                 Name = (string)subRegKey?.GetValue(RegValuePlaceRecordName),
-                                Type = ConvertDwordToEnum(LoadRegDword(subRegKey, RegValuePlaceRecordType), PlaceType.NotAvailable),
+                                Type = ConvertDwordToEnum(LoadRegDword(subRegKey, RegValuePlaceRecordType), PlaceType.NotAvailable, true),
                                 ActionLock = ConvertDwordToEnum(LoadRegDword(subRegKey, RegValuePlaceRecordActionLock), PlaceActionLockCause.NotLocked, true),
                             });
 
@@ -160,7 +160,7 @@ namespace Dashboard.UiItem.Ui0061.DataStore
                                 {
                                     Name = (string)lockSubSubRegKey?.GetValue(RegValueLockRecordName),
                                     PlaceId = lockSubSubKey,
-                                    LockedActionID = ConvertDwordToEnum(LoadRegDword(lockSubSubRegKey, RegValueLockRecordLockedActionID), ActionId.Unknown),
+                                    LockedActionID = ConvertDwordToEnum(LoadRegDword(lockSubSubRegKey, RegValueLockRecordLockedActionID), ActionId.Unknown, true),
                                 });
                             }
                         }
@@ -393,8 +393,15 @@ namespace Dashboard.UiItem.Ui0061.DataStore
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden,
                 }
             };
-            prc.Start();
-            prc.WaitForExit();
+            try
+            {
+                prc.Start();
+                prc.WaitForExit();
+            }
+            finally
+            {
+                prc.Dispose();
+            }
 
             // レジストリ転写データ削除
             try
@@ -448,8 +455,15 @@ namespace Dashboard.UiItem.Ui0061.DataStore
                     WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden,
                 }
             };
-            prc.Start();
-            prc.WaitForExit();
+            try
+            {
+                prc.Start();
+                prc.WaitForExit();
+            }
+            finally
+            {
+                prc.Dispose();
+            }
         }
 
         public bool IsAvailable()
