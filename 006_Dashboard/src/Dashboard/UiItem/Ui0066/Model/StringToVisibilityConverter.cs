@@ -18,7 +18,7 @@ namespace Dashboard.UiItem.Ui0066.Model
         {
             var str = value as string;
 
-            if (str != null)
+            if (str != null || value == null)
                 return string.IsNullOrEmpty(str)
                     ? System.Windows.Visibility.Collapsed
                     : System.Windows.Visibility.Visible;
