@@ -23,19 +23,20 @@ namespace Dashboard
                 _Oversea = true;
                 try
                 {
-                    var process = Process.Start(new ProcessStartInfo
+                    using (var process = Process.Start(new ProcessStartInfo
                     {
                         FileName = "GetDeliveredCountry.exe",
                         WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),
                         WindowStyle = ProcessWindowStyle.Hidden,
                         UseShellExecute = true,
                         Verb = "open",
-                    });
-
-                    process.WaitForExit();
-                    if(process.ExitCode == 1)
+                    }))
                     {
-                        _Oversea = false;
+                        process.WaitForExit();
+                        if(process.ExitCode == 1)
+                        {
+                            _Oversea = false;
+                        }
                     }
                 }
                 catch (Exception)
@@ -196,9 +197,22 @@ namespace Dashboard
                             exe = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), ui.StartUp);
                         }
                         var sid = Process.GetCurrentProcess().SessionId;
-                        if (Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exe)).Any(p =>
-                                                                                            p.SessionId == sid &&
-                                                                                            String.Compare(p.MainModule.FileName, exe, true) == 0) == false)
+                        var procs = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exe));
+                        bool running;
+                        try
+                        {
+                            running = procs.Any(p =>
+                                                p.SessionId == sid &&
+                                                String.Compare(p.MainModule.FileName, exe, true) == 0);
+                        }
+                        finally
+                        {
+                            foreach (var p in procs)
+                            {
+                                p.Dispose();
+                            }
+                        }
+                        if (running == false)
                         {
                             Process.Start(new ProcessStartInfo
                             {
