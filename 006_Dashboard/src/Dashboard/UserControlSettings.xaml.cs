@@ -209,9 +209,14 @@ namespace Dashboard
 				{
 					MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ADMIN_SETTINGS_FAILED_GETLASTERROR_5, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
 				}
+				else if (ee.NativeErrorCode != 1223)	//	1223: the user declined the elevation prompt
+				{
+					MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
+				}
 			}
 			catch (Exception)
 			{
+				MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
 			}
 		}
 
