@@ -107,6 +107,7 @@ namespace Dashboard
                     }
                     catch (Exception ex)
                     {
+                        System.Diagnostics.Trace.WriteLine(ex.ToString());
                     }
                 }
 
