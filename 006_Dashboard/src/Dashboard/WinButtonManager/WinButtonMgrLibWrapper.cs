@@ -99,7 +99,7 @@ namespace Dashboard.WinButtonManager
             /// 例外の理由を示すメッセージと、  このExceptionの生成に関係するInnerExceptionを指定します。
             /// </summary>
             public FailedException(string message, Exception inner)
-              : base(message)
+              : base(message, inner)
             {
             }
         }
@@ -131,7 +131,7 @@ namespace Dashboard.WinButtonManager
             /// 例外の理由を示すメッセージと、  このExceptionの生成に関係するInnerExceptionを指定します。
             /// </summary>
             public ExclusionException(string message, Exception inner)
-              : base(message)
+              : base(message, inner)
             {
             }
         }
