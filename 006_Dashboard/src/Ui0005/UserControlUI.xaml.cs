@@ -264,7 +264,8 @@ namespace Ui0005
         /// <summary>
         /// Blocks the UI thread up to 60000 ms for the executable to exit and returns its exit
         /// code, or -1 when the file is missing or the start fails. If the process has not exited
-        /// in time, reading ExitCode throws, the inner catch swallows it, and -1 is returned.
+        /// in time, reading ExitCode throws, the inner catch shows the launch-failed message, and
+        /// -1 is returned.
         /// </summary>
         private int Execute_And_Wait_TARGET_APP(string Arguments)
         {
@@ -275,26 +276,29 @@ namespace Ui0005
             m_fBusyExecuteNow = true;
             try
             {
-                Process process             = new Process();
-                process.StartInfo.FileName  = m_strTargetAPP_FullPath;
-
-                // WorkingDirectory (“”) no parameter is set. When this value is not set, the working directory returns the same value as UWP app CurrentDirectory
-                process.StartInfo.WorkingDirectory  = "";
-                process.StartInfo.Arguments         = Arguments;
-
-                process.StartInfo.Verb      = null;
-
-                if (File.Exists(process.StartInfo.FileName))
+                using (Process process       = new Process())
                 {
-                    try
-                    {
-                        process.Start();
+                    process.StartInfo.FileName  = m_strTargetAPP_FullPath;
 
-                        process.WaitForExit(WAIT_VALUE_FOR_TARGET_APP_EXIT);
-                        iRet = process.ExitCode;
-                    }
-                    catch (Exception)
+                    // WorkingDirectory (“”) no parameter is set. When this value is not set, the working directory returns the same value as UWP app CurrentDirectory
+                    process.StartInfo.WorkingDirectory  = "";
+                    process.StartInfo.Arguments         = Arguments;
+
+                    process.StartInfo.Verb      = null;
+
+                    if (File.Exists(process.StartInfo.FileName))
                     {
+                        try
+                        {
+                            process.Start();
+
+                            process.WaitForExit(WAIT_VALUE_FOR_TARGET_APP_EXIT);
+                            iRet = process.ExitCode;
+                        }
+                        catch (Exception)
+                        {
+                            MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
+                        }
                     }
                 }
             }
