@@ -56,6 +56,15 @@ namespace Ui0017
         // $Button1按下要處理的事件
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            if (!StartKeySet())
+            {
+                MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
+            }
+        }
+
+        // 啟動KeySet程式，失敗時傳回false。
+        private bool StartKeySet()
+        {
             try
             {
                 // Start the child process.
@@ -65,9 +74,12 @@ namespace Ui0017
                 using (Process no_use = Process.Start(psi))
                 {
                 }
+                return true;
             }
-            catch
-            { }
+            catch (System.Exception)
+            {
+                return false;
+            }
         }
 
 
@@ -108,8 +120,7 @@ namespace Ui0017
         {
             if (cmd == "Set")
             {
-                Button_Click(null, new RoutedEventArgs());
-                return 0;
+                return StartKeySet() ? 0 : -1;
             }
             return -1;
         }    
