@@ -49,15 +49,17 @@ namespace Ui0024
 
             try
             {
-                Process process = Process.Start(new ProcessStartInfo()
+                using (Process process = Process.Start(new ProcessStartInfo()
                 {
                     FileName = "UsbCharge.exe",
                     WorkingDirectory = Path.Combine(_CommonCtrl.GetDashboardDataContext().ControlFolderPath, "Ui0024"),
                     CreateNoWindow = false,
                     WindowStyle = ProcessWindowStyle.Hidden
-                });
-                process.WaitForExit();
-                GetStatus(process.ExitCode);
+                }))
+                {
+                    process.WaitForExit();
+                    GetStatus(process.ExitCode);
+                }
                 chkAoC_AC.IsEnabled = chkAoC.IsChecked == true;
             }
             catch (Exception)
@@ -178,9 +180,12 @@ namespace Ui0024
                             throw new Exception();
                     }
 
-                    Process process = Process.Start(startInfo);
-                    process.WaitForExit();
-                    int code = process.ExitCode;
+                    int code;
+                    using (Process process = Process.Start(startInfo))
+                    {
+                        process.WaitForExit();
+                        code = process.ExitCode;
+                    }
                     if ((code & RETVAL_EXIST_USB) == RETVAL_EXIST_USB
                         && _CommonCtrl.GetDashboardDataContext().RestoreDefaultMode == false)
                     {
@@ -194,6 +199,15 @@ namespace Ui0024
             }
             catch(Exception)
             {
+                CheckBox chkBox = sender as CheckBox;
+                if (_bExexuteUsbCharge && chkBox != null && chkBox.IsChecked != null)
+                {
+                    _bExexuteUsbCharge = false;
+                    chkBox.IsChecked = !chkBox.IsChecked;
+                    chkAoC_AC.IsEnabled = chkAoC.IsChecked == true;
+                    _bExexuteUsbCharge = true;
+                }
+                return;
             }
             _SettingChangedEvent?.Invoke(this, e);
         }
