@@ -400,19 +400,18 @@ namespace Ui0029
             var threadId = GetWindowThreadProcessId(hw, out processId);
             if (threadId == 0) return false;
 
-            foreach (var p in Process.GetProcessesByName("wtoolbox"))
+            var processes = Process.GetProcessesByName("wtoolbox");
+            using (var currentProcess = Process.GetCurrentProcess())
+            foreach (var p in processes)
             {
                 try
                 {
-                    if (p.MainModule.ModuleName == "wtoolbox.exe" && p.SessionId == Process.GetCurrentProcess().SessionId &&
+                    if (p.MainModule.ModuleName == "wtoolbox.exe" && p.SessionId == currentProcess.SessionId &&
                         p.Id == processId)
                     {
                         SendMessage(hw, WM_CLOSE, 0, 0);
 
-                        Task.Run(() =>
-                        {
-                            p.WaitForExit(1000);
-                        });
+                        p.WaitForExit(1000);
                         break;
                     }
                 }
@@ -420,6 +419,8 @@ namespace Ui0029
                 {
                 }
             }
+            foreach (var p in processes)
+                p.Dispose();
             return true;
         }
 
