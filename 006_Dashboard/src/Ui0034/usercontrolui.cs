@@ -100,6 +100,10 @@ namespace Ui0034
 
 			[DllImport("shell32.dll", SetLastError = false, CharSet = CharSet.Unicode)]
 			public static extern void SHGetStockIconInfo(UInt32 siid, UInt32 uFlags, ref SHSTOCKICONINFO sii);
+
+			[DllImport("user32.dll", SetLastError = true)]
+			[return: MarshalAs(UnmanagedType.Bool)]
+			public static extern bool DestroyIcon(IntPtr hIcon);
 		}
 
 		private bool _bloaded;
@@ -131,8 +135,8 @@ namespace Ui0034
 				ButtonFrame.Children.Add(btn);
 			}
 
-			Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(OnDisplayChanged);
 			this.Loaded += new RoutedEventHandler(OnLoaded);
+			this.Unloaded += new RoutedEventHandler(OnUnloaded);
 
 			if (0 < buttons.Count)
 			{
@@ -146,6 +150,13 @@ namespace Ui0034
 
 		public void OnLoaded(object sender, RoutedEventArgs e)
         {
+			Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(OnDisplayChanged);
+			Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(OnDisplayChanged);
+		}
+
+		private void OnUnloaded(object sender, RoutedEventArgs e)
+		{
+			Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(OnDisplayChanged);
 		}
 		
 		private List<UtilButtonControl> ParseXmlUtilData(string rootPath)
@@ -166,6 +177,7 @@ namespace Ui0034
 					{
 					}
 				}
+				NativeMethod.DestroyIcon(shinfo.hIcon);
             }
 
 			List<UtilButtonControl> buttons = new List<UtilButtonControl>();
