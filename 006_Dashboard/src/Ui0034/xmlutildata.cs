@@ -63,7 +63,7 @@ namespace Ui0034
 
 			public int CompareTo(object obj)
 			{
-				return Title.CompareTo(obj);
+				return Title.CompareTo(obj is TitleData other ? other.Title : obj);
 			}
         }
 
@@ -76,7 +76,7 @@ namespace Ui0034
 
 			public int CompareTo(object obj)
 			{
-				return Type.CompareTo(obj);
+				return Type.CompareTo(obj is ImageData other ? other.Type : obj);
 			}
 		}
 	}
