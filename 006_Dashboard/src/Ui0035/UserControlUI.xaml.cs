@@ -69,7 +69,7 @@ namespace Ui0035
                     this.BtnStartLocked = true;
 
 
-                    var launcher = new Process {
+                    using (var launcher = new Process {
                         StartInfo = new ProcessStartInfo {
                             FileName = "cmd.exe",
                             Arguments = $"/C start {Ui0035Func.AppName}",
@@ -77,8 +77,9 @@ namespace Ui0035
                             WindowStyle = ProcessWindowStyle.Hidden,
                             CreateNoWindow = true
                         }
-                    };
-                    launcher.Start();
+                    }) {
+                        launcher.Start();
+                    }
 
                     try {
                         await Task.Delay(1000);
