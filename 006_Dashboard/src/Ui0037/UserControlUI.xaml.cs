@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using System.Threading.Tasks;
 using Dashboard;
 
 
@@ -257,10 +258,10 @@ namespace Ui0037
         /// <summary>
         ///  Setting button click event
         /// </summary>
-        private void BtnSetting_Click(object sender, RoutedEventArgs e)
+        private async void BtnSetting_Click(object sender, RoutedEventArgs e)
         {
             // execute exe file
-            if (this.ExecBrecal(false, false) == CMD_RESULT_FAILED)
+            if (await Task.Run(() => this.ExecBrecal(false, false)) == CMD_RESULT_FAILED)
             {
                 MessageBox.Show(
                     Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED,
