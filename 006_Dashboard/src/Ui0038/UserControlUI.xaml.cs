@@ -1158,9 +1158,6 @@ namespace Ui0038
                     NotifyModeMiniPopupTime = item.Time;
                 }
 
-                // 通知モード変更イベントをコール
-                if (_SettingChangedEvent != null)
-                    _SettingChangedEvent(this, e);
                 EnableControls(true);
                 RefreshDefaultButton();
             }
@@ -1268,31 +1265,33 @@ namespace Ui0038
         {
             try
             {
-                System.Diagnostics.Process p = new Process();
-                p.StartInfo.FileName = GetExecAppFilePath();
-                p.StartInfo.Arguments = strCmd;
-
-                // 実行開始を確認
-                if (p.Start() == false)
+                using (System.Diagnostics.Process p = new Process())
                 {
-                    // 起動失敗
-                    return false;
-                }
+                    p.StartInfo.FileName = GetExecAppFilePath();
+                    p.StartInfo.Arguments = strCmd;
 
-                p.WaitForExit(EXEC_APP_WAIT);
+                    // 実行開始を確認
+                    if (p.Start() == false)
+                    {
+                        // 起動失敗
+                        return false;
+                    }
 
-                // 終了状態を確認
-                if (p.HasExited == false)
-                {
-                    // 起動失敗
-                    return false;
-                }
-                if (p.ExitCode == CMD_RESULT_FAILED)
-                {
-                    return false;
-                }
+                    p.WaitForExit(EXEC_APP_WAIT);
 
-                nResult = p.ExitCode;
+                    // 終了状態を確認
+                    if (p.HasExited == false)
+                    {
+                        // 起動失敗
+                        return false;
+                    }
+                    if (p.ExitCode == CMD_RESULT_FAILED)
+                    {
+                        return false;
+                    }
+
+                    nResult = p.ExitCode;
+                }
             }
             catch (Exception)
             {
