@@ -52,7 +52,7 @@ namespace Ui0039
         [DllImport("user32.dll", SetLastError = true)]
         public static extern Int32 SendMessage(IntPtr hWnd, UInt32 Msg, IntPtr wParam, IntPtr lParam);
         [DllImport("user32.dll", SetLastError = true)]
-        public static extern Int32 SendMessageTimeout(IntPtr hWnd, UInt32 Msg, IntPtr wParam, IntPtr lParam, UInt32 fuFlags, UInt32 uTimeout, ref UInt32 uResult);
+        public static extern IntPtr SendMessageTimeout(IntPtr hWnd, UInt32 Msg, IntPtr wParam, IntPtr lParam, UInt32 fuFlags, UInt32 uTimeout, ref UIntPtr uResult);
         [DllImport("user32.dll", SetLastError = true)]
         public static extern IntPtr FindWindow(String lpClassName, String lpWindowName);
         [DllImport("user32.dll", SetLastError = true)]
@@ -229,12 +229,12 @@ namespace Ui0039
             {
                 return false;
             }
-            UInt32 resultOut = new UInt32();
-            if ( SendMessageTimeout(hwnd, WM_APP_PPLANEX_GET_ODD_STATUS, IntPtr.Zero, IntPtr.Zero, 0, 3000, ref resultOut) == 0)
+            UIntPtr resultOut = UIntPtr.Zero;
+            if ( SendMessageTimeout(hwnd, WM_APP_PPLANEX_GET_ODD_STATUS, IntPtr.Zero, IntPtr.Zero, 0, 3000, ref resultOut) == IntPtr.Zero)
             {
                 return false;
             }
-            PwrStatus = resultOut;
+            PwrStatus = (UInt32)resultOut.ToUInt64();
             return true;
         }
 
