@@ -92,7 +92,7 @@ namespace Ui0045
         {
             if (_CommonCtrl.GetDashboardDataContext().RestoreDefaultMode)
             {
-                ChangeNotifyMode(DEFAULT_HOLDMODE_NOTIFY);
+                return ChangeNotifyMode(DEFAULT_HOLDMODE_NOTIFY);
             }
             else
             {
@@ -117,7 +117,7 @@ namespace Ui0045
             }
             catch (Exception)
             {
-                if (_CommonCtrl.GetDashboardDataContext().RestoreDefaultMode)
+                if (_CommonCtrl.GetDashboardDataContext().RestoreDefaultMode || _bloaded)
                 {
                     MessageBox.Show(
                         String.Format(Dashboard.Properties.Resources.FRAMEWORK_ERROR_SETTING_SET_FAILED,_CommonCtrl.ItemName()),
@@ -133,7 +133,13 @@ namespace Ui0045
         private void ChkBox_HoldNotify_Checked(object sender, RoutedEventArgs e)
         {
             if (!_bloaded) return;
-            ChangeNotifyMode(true);
+            if (!ChangeNotifyMode(true))
+            {
+                _bloaded = false;
+                checkBoxHoldNotify.IsChecked = false;
+                _bloaded = true;
+                return;
+            }
             if (_SettingChangedEvent != null)
             {
                 _SettingChangedEvent(this, e);
@@ -143,7 +149,13 @@ namespace Ui0045
         private void ChkBox_HoldNotify_Unchecked(object sender, RoutedEventArgs e)
         {
             if (!_bloaded) return;
-            ChangeNotifyMode(false);
+            if (!ChangeNotifyMode(false))
+            {
+                _bloaded = false;
+                checkBoxHoldNotify.IsChecked = true;
+                _bloaded = true;
+                return;
+            }
             if (_SettingChangedEvent != null)
             {
                 _SettingChangedEvent(this, e);
