@@ -119,12 +119,13 @@ namespace Ui0046
                 // The tool is started by file name, with the install folder as the working
                 // directory. An exception from a failed start is caught below and reported as
                 // false.
-                var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+                using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {
                     FileName = EXEC_APP_FILE_NAME,
                     Arguments = strCmd,
                     WorkingDirectory = _MainModuleFolder
-                });
+                }))
+                {
 
                 // WaitForExit blocks the calling thread, here the UI thread, for up to
                 // EXEC_APP_WAIT. On timeout the tool keeps running and the call returns false.
@@ -142,6 +143,7 @@ namespace Ui0046
                 // nResult is written only on success, so callers keep their -1 seed on every
                 // failure path.
                 nResult = p.ExitCode;
+                }
             }
             catch (Exception)
             {
