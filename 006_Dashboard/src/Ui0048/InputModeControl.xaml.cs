@@ -299,7 +299,7 @@ namespace Ui0048
             {
                 // Subscribers run before the icon changes, so they still see the previous glyph in
                 // ImgFile, and an exception from a handler leaves the icon unchanged.
-                ModeChangedEvent(modeCtrl.Mode);
+                ModeChangedEvent?.Invoke(modeCtrl.Mode);
                 ImgFile = _iconImgageDic[modeCtrl.Mode];
             }
         }
