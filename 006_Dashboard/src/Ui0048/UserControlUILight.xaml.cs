@@ -64,6 +64,10 @@ namespace Ui0048
                     foreach(ModeSelectorControlLight modeControl in _modeControls)
                     {
                         modeControl.IsEnableMode(dwCurrMode);
+                        if (modeControl.Mode == dwCurrMode)
+                        {
+                            _lastMode = modeControl;
+                        }
                     }
                 }
             }));
@@ -398,7 +402,14 @@ namespace Ui0048
                                 if (!_hmodeDll.SetRequestMode(modeControl.Mode))
                                 {
                                     MessageBox.Show(Properties.Resources.UI0048_Msg_ChangeModeFail, Properties.Resources.UI0048_UI0014_ItemName, MessageBoxButton.OK);
-                                    break;
+                                    this.Loading.Visibility = Visibility.Hidden;
+                                    this.panelTouchScreenMode.IsEnabled = true;
+                                    ModeSelectorControlLight lastCtrl = _lastMode as ModeSelectorControlLight;
+                                    if (lastCtrl != null)
+                                    {
+                                        lastCtrl.IsChecked = true;
+                                    }
+                                    return;
                                 }
                             }
                         }
