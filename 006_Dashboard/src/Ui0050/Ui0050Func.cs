@@ -135,9 +135,10 @@ namespace Ui0050
         /// <returns>アプリ実行成功：true、アプリ実行失敗(Timeout時)：false</returns>
         private static bool ExecApp(string strExecFileName, string strCmd, ref int nResult)
         {
+            Process p = null;
             try
             {
-                Process p = new Process();
+                p = new Process();
                 p.StartInfo.FileName = strExecFileName;
                 p.StartInfo.Arguments = strCmd;
                 p.Start();
@@ -146,7 +147,7 @@ namespace Ui0050
                 p.WaitForExit(Ui0050Func.EXEC_APP_WAIT);
 
                 // Timeout時は異常終了
-                if (p.HasExited == false) { return false; }
+                if (p.HasExited == false) { p.Kill(); return false; }
 
                 // 実行エラー時は異常終了
                 if (p.ExitCode == Ui0050Func.CMD_RESULT_FAILED) { return false; }
@@ -160,6 +161,10 @@ namespace Ui0050
                 // A missing file or a failed start throws here and is reported as false, the same
                 // as a timeout.
                 return false;
+            }
+            finally
+            {
+                if (p != null) { p.Dispose(); }
             }
             return true;
         }
