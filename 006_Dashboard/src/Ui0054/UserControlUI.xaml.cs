@@ -18,6 +18,7 @@ namespace Ui0054
             @"Control\Ui0054\KeySet2.exe");
 
         private bool _bloaded = false;
+        private bool _launchFailed = false;
         private ICommonControl _CommonCtrl;
         private const string _RegValue = "InstallLocation";
         private const string _RegPath = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\{943622A3-F5E9-464F-A025-90D02F3B8ACE}";
@@ -59,6 +60,7 @@ namespace Ui0054
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            _launchFailed = false;
             try
             {
                 ProcessStartInfo Info = new ProcessStartInfo();
@@ -69,8 +71,14 @@ namespace Ui0054
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _launchFailed = true;
+                Trace.TraceError(ex.Message);
+                if (sender != null)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
         }
 
@@ -108,7 +116,7 @@ namespace Ui0054
             if (cmd == "Set")
             {
                 Button_Click(null, new RoutedEventArgs());
-                return 0;
+                return _launchFailed ? -1 : 0;
             }
             return -1; // fail
         }
