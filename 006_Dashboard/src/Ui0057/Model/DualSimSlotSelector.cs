@@ -112,14 +112,15 @@ namespace Ui0057.Model
                 }
                 if(current_slot != "0")
                 {
-                    Process process = Process.Start(new ProcessStartInfo
+                    using (Process process = Process.Start(new ProcessStartInfo
                     {
                         FileName = _AppPath,
                         WorkingDirectory = Path.GetDirectoryName(_AppPath),
                         Arguments = current_slot
-                    });
-                    process.WaitForExit(2000);
-                    int execute_code = process.ExitCode;
+                    }))
+                    {
+                        process.WaitForExit(2000);
+                    }
                 }
             }
             catch
