@@ -83,6 +83,12 @@ internal class ESimAT:IESim
 
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         internal static extern int RegQueryValueEx(IntPtr hKey, string lpValueName, int lpReserved, out uint lpType, StringBuilder lpData, ref uint lpcbData);
+
+        [DllImport(@"setupapi.dll", SetLastError = true)]
+        internal static extern bool SetupDiDestroyDeviceInfoList(IntPtr DeviceInfoSet);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        internal static extern int RegCloseKey(IntPtr hKey);
     }
 
     private string PortName = "";
@@ -252,10 +258,10 @@ internal class ESimAT:IESim
 
     private string GetCOMPortName(string hwID)
     {
+        IntPtr descriptorInfoSet = IntPtr.Zero;
         try
         {
             NativeMethods.SP_DEVINFO_DATA currentDeviceInfoData = new NativeMethods.SP_DEVINFO_DATA();
-            IntPtr descriptorInfoSet = IntPtr.Zero;
 
             descriptorInfoSet = NativeMethods.SetupDiGetClassDevs(IntPtr.Zero, "USB", IntPtr.Zero, NativeMethods.DIGCF_ALLCLASSES | NativeMethods.DIGCF_PRESENT);
 
@@ -292,12 +298,20 @@ internal class ESimAT:IESim
                 out type,
                 portNameString,
                 ref cbData);
+            NativeMethods.RegCloseKey(ptrHKEY1);
             
             return portNameString.ToString();
         }
         catch (Exception)
         {
             throw;
+        }
+        finally
+        {
+            if (descriptorInfoSet != IntPtr.Zero && descriptorInfoSet != new IntPtr(-1))
+            {
+                NativeMethods.SetupDiDestroyDeviceInfoList(descriptorInfoSet);
+            }
         }
 
     }
