@@ -171,24 +171,26 @@ namespace Ui0060
             };
             try
             {
-                var proc = Process.Start(procInfo);
-                if (proc.WaitForExit(2000) == false)
+                using (var proc = Process.Start(procInfo))
                 {
-                    _successGetModeProcess = false;
-                    return false;
-                }
-
-                switch (proc.ExitCode)
-                {
-                    case (int)BattertyChargeMode.StandardCharge:
-                        _currentBatteryMode = BattertyChargeMode.StandardCharge;
-                        break;
-                    case (int)BattertyChargeMode.SlowCharge:
-                        _currentBatteryMode = BattertyChargeMode.SlowCharge;
-                        break;
-                    default:
+                    if (proc.WaitForExit(2000) == false)
+                    {
                         _successGetModeProcess = false;
                         return false;
+                    }
+
+                    switch (proc.ExitCode)
+                    {
+                        case (int)BattertyChargeMode.StandardCharge:
+                            _currentBatteryMode = BattertyChargeMode.StandardCharge;
+                            break;
+                        case (int)BattertyChargeMode.SlowCharge:
+                            _currentBatteryMode = BattertyChargeMode.SlowCharge;
+                            break;
+                        default:
+                            _successGetModeProcess = false;
+                            return false;
+                    }
                 }
             }
             catch
@@ -223,12 +225,14 @@ namespace Ui0060
             };
             try
             {
-                var proc = Process.Start(procInfo);
-                var waitRes = proc.WaitForExit(2000);
-
-                if (proc.ExitCode == (int)BattertyChargeMode.Unknown && waitRes == true)
+                using (var proc = Process.Start(procInfo))
                 {
-                    return true;
+                    var waitRes = proc.WaitForExit(2000);
+
+                    if (proc.ExitCode == (int)BattertyChargeMode.Unknown && waitRes == true)
+                    {
+                        return true;
+                    }
                 }
 
                 MessageBox.Show(Application.Current.MainWindow, string.Format(Properties.Resources.FRAMEWORK_ERROR_SETTING_SET_FAILED, _commonCtrl.ItemName()), Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
