@@ -12,7 +12,7 @@ namespace Ui0061
         {
             if (!(value is ActionId))
             {
-                return false;
+                return Visibility.Collapsed;
             }
 
             var currentValue = (ActionId)value;
