@@ -474,6 +474,8 @@ namespace Ui0061
                 CacheFocusedElement?.Invoke();
                 IsConfigurating.Value = true;
 
+                try
+                {
                 AssignRecord assign = null;
                 assign = Type1PlaceStates.ContainsKey(EditingKeyPosition.Value)
                     ? Type1PlaceStates[EditingKeyPosition.Value].Value.AssignRecord : assign;
@@ -493,6 +495,11 @@ namespace Ui0061
                 await model.SetActionIdAsync(editingPlaceId, v);
 
                 await LoadConfig();
+                }
+                catch (Exception e)
+                {
+                    DebugPrint("Exception:SetSelectedActionIdCommand: " + e.Message);
+                }
 
                 IsConfigurating.Value = false;
                 SetFocusToCachedElement?.Invoke();
@@ -501,6 +508,7 @@ namespace Ui0061
             {
                 CacheFocusedElement?.Invoke();
                 IsConfigurating.Value = true;
+                var previousOrientation = EditingDisplayOrientation.Value;
                 EditingDisplayOrientation.Value = v;
                 string rotateStr = Ui0061ViewModel_RotateDisplay.ConvertDisplayOrientationToString(v);
                 try
@@ -528,6 +536,7 @@ namespace Ui0061
                 catch (Exception e)
                 {
                     DebugPrint("Exception:SetDisplayOrientationCommand: " + e.Message);
+                    EditingDisplayOrientation.Value = previousOrientation;
                 }
                 IsConfigurating.Value = false;
                 SetFocusToCachedElement?.Invoke();
@@ -601,7 +610,7 @@ namespace Ui0061
                         ? Type5PlaceStates[EditingKeyPosition.Value].Value.AssignRecord : assign;
                     assign = Type6PlaceStates.ContainsKey(EditingKeyPosition.Value)
                         ? Type6PlaceStates[EditingKeyPosition.Value].Value.AssignRecord : assign;
-                    if (assign == null) { return; }
+                    if (assign == null) { IsEditProgramDialogShowing.Value = false; IsConfigurating.Value = false; SetFocusToCachedElement?.Invoke(); return; }
                     uint editingPlaceId = assign.PlaceId;
 
                     if (!isUsingOption)
@@ -614,7 +623,7 @@ namespace Ui0061
                     await model.SetActionRecordAsync(editingPlaceId, EditingSelectedActionId.Value, EditingProgramPath.Value,
                         EditingProgramArguments.Value, EditingProgramWorkingDirectory.Value);
                 }
-                catch (Exception) {}
+                catch (Exception e) { MessageBox.Show(e.Message); }
                 await LoadConfig();
                 IsEditProgramDialogShowing.Value = false;
                 IsConfigurating.Value = false;
@@ -646,7 +655,7 @@ namespace Ui0061
                         ? Type5PlaceStates[EditingKeyPosition.Value].Value.AssignRecord : assign;
                     assign = Type6PlaceStates.ContainsKey(EditingKeyPosition.Value)
                         ? Type6PlaceStates[EditingKeyPosition.Value].Value.AssignRecord : assign;
-                    if (assign == null) { return; }
+                    if (assign == null) { IsEditCameraDialogShowing.Value = false; IsConfigurating.Value = false; SetFocusToCachedElement?.Invoke(); return; }
                     uint editingPlaceId = assign.PlaceId;
 
                     if (!isUsingOption)
@@ -659,7 +668,7 @@ namespace Ui0061
                     await model.SetActionRecordAsync(editingPlaceId, EditingSelectedActionId.Value, EditingProgramPath.Value,
                         EditingProgramArguments.Value, EditingProgramWorkingDirectory.Value);
                 }
-                catch (Exception) { }
+                catch (Exception e) { MessageBox.Show(e.Message); }
                 await LoadConfig();
                 IsEditCameraDialogShowing.Value = false;
                 IsConfigurating.Value = false;
@@ -712,8 +721,10 @@ namespace Ui0061
                     await Model.SetActionRecordAsync(editingPlaceId, ActionId.KeystrokeShortcuts,
                         EditingProgramPath.Value, ShortcutKeyStatus.GetEmulatedKeyString(), EditingProgramWorkingDirectory.Value);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    DebugPrint("Exception:ChkBoxCommand: " + e.Message);
+                    await LoadConfig();
                 }
                 IsConfigurating.Value = false;
                 SetFocusToCachedElement?.Invoke();
@@ -742,8 +753,10 @@ namespace Ui0061
                      await Model.SetActionRecordAsync(editingPlaceId, ActionId.KeystrokeShortcuts,
                          EditingProgramPath.Value, ShortcutKeyStatus.GetEmulatedKeyString(), EditingProgramWorkingDirectory.Value);
                  }
-                 catch (Exception)
+                 catch (Exception e)
                  {
+                     DebugPrint("Exception:EmulatedKeyClearCommand: " + e.Message);
+                     await LoadConfig();
                  }
                  IsConfigurating.Value = false;
                  SetFocusToCachedElement?.Invoke();
@@ -772,8 +785,10 @@ namespace Ui0061
                     await Model.SetActionRecordAsync(editingPlaceId, ActionId.KeystrokeShortcuts,
                         EditingProgramPath.Value, ShortcutKeyStatus.GetEmulatedKeyString(), EditingProgramWorkingDirectory.Value);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    DebugPrint("Exception:SetKeyStrokeOptionCommand: " + e.Message);
+                    await LoadConfig();
                 }
                 IsConfigurating.Value = false;
                 SetFocusToCachedElement?.Invoke();
@@ -812,8 +827,12 @@ namespace Ui0061
                 await Model.SetActionRecordAsync(editingPlaceId, ActionId.KeystrokeShortcuts,
                     EditingProgramPath.Value, ShortcutKeyStatus.GetEmulatedKeyString(), EditingProgramWorkingDirectory.Value);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                DebugPrint("Exception:SetKeyStrokeAsync: " + e.Message);
+                IsConfigurating.Value = false;
+                SetFocusToCachedElement?.Invoke();
+                return false;
             }
             IsConfigurating.Value = false;
             SetFocusToCachedElement?.Invoke();
@@ -844,6 +863,7 @@ namespace Ui0061
         [System.Diagnostics.Conditional("DEBUG")]
         private void DebugPrint(string text)
         {
+            System.Diagnostics.Debug.WriteLine(text);
         }
 
         internal static string ConvertActionIdToString(ActionId? actionId)
