@@ -64,7 +64,11 @@ namespace Ui0061
 			}
 
 			// 個々のテンプレートファイルが更新された場合＞存在しているユーザー定義ファイルと置き換える
-			if (userDefinedAssign != null)
+			if (userDefinedAssign?.AssignRecords == null)
+			{
+				userDefinedAssign = null;
+			}
+			else
 			{
 				for (var ix = 0; ix < assign.AssignRecords.Count(); ix++)
 				{
