@@ -62,7 +62,7 @@ namespace Ui0067
         {
             try
             {
-                Process.Start(new ProcessStartInfo() { FileName = "cmd.exe", Arguments = "/C start lorvolin-pc-notification:", WindowStyle = ProcessWindowStyle.Hidden, CreateNoWindow = true, WorkingDirectory = Environment.CurrentDirectory, UseShellExecute = false });
+                using (Process.Start(new ProcessStartInfo() { FileName = "cmd.exe", Arguments = "/C start lorvolin-pc-notification:", WindowStyle = ProcessWindowStyle.Hidden, CreateNoWindow = true, WorkingDirectory = Environment.CurrentDirectory, UseShellExecute = false })) { }
             }
             catch (Exception)
             {
