@@ -24,6 +24,7 @@ namespace Ui0069
                 var misc = globalDataContext.MiscDLL;
                 if (misc == null)
                 {
+                    DLLInfo.Initialized = false;
                     return;
                 }
 
