@@ -295,6 +295,26 @@ namespace Ui0071
                         else
                         {
                             radio.IsChecked = false;
+                            LIDMgrLibDef.LID_MODE eLast_Mode = LIDMgrLibDef.LID_MODE.LIDMODE_NOT_RESERVED;
+                            if (_lidmgrDll.GetLastMode(ref eLast_Mode))
+                            {
+                                LoadedSuccess = false;
+                                switch (eLast_Mode)
+                                {
+                                    case LIDMgrLibDef.LID_MODE.LIDMODE_QUICK:
+                                        btnJustNow.IsChecked = true;
+                                        break;
+                                    case LIDMgrLibDef.LID_MODE.LIDMODE_DELAY:
+                                        btnTimeLag.IsChecked = true;
+                                        break;
+                                    case LIDMgrLibDef.LID_MODE.LIDMODE_DISABLE:
+                                        btnNever.IsChecked = true;
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                LoadedSuccess = true;
+                            }
                             MessageBox.Show(Dashboard.Properties.Resources.UI0048_Msg_ChangeModeFail, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
                         }
                     }
@@ -367,7 +387,9 @@ namespace Ui0071
                 }
                 else
                 {
-                    checkBox.IsEnabled = false;
+                    LoadedSuccess = false;
+                    checkBox.IsChecked = checkBox.IsChecked != true;
+                    LoadedSuccess = true;
                     MessageBox.Show(Dashboard.Properties.Resources.UI0048_Msg_ChangeModeFail, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
                 }
             }
@@ -414,7 +436,12 @@ namespace Ui0071
                     }
                     else
                     {
-                        combo.IsEnabled = false;
+                        if (e.RemovedItems.Count > 0)
+                        {
+                            LoadedSuccess = false;
+                            combo.SelectedItem = e.RemovedItems[0];
+                            LoadedSuccess = true;
+                        }
                         MessageBox.Show(Dashboard.Properties.Resources.UI0048_Msg_ChangeModeFail, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
                     }
                 }
