@@ -208,7 +208,7 @@ namespace Ui0048
             if (sender is ModeSelectorControl modeCtrl)
             {
                 // Subscribers receive only the mode value, not the control that raised Selected.
-                ModeChangedEvent(modeCtrl.Mode);
+                ModeChangedEvent?.Invoke(modeCtrl.Mode);
             }
         }
 

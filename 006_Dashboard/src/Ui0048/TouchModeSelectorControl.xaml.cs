@@ -723,7 +723,7 @@ namespace Ui0048
             
             // Passes the control's Mode number unchanged to subscribers. No confirmation is asked
             // here.
-            ModeChangedEvent(control.Mode);
+            ModeChangedEvent?.Invoke(control.Mode);
         }
 
         #endregion
