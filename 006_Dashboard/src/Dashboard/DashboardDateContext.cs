@@ -1004,12 +1004,12 @@ namespace Dashboard
                 {
                     // Compiled help is opened by passing its path to the Windows HTML Help
                     // executable.
-                    Process.Start("C:\\Windows\\hh.exe", file);
+                    using (Process.Start("C:\\Windows\\hh.exe", file)) { }
                 }
                 else
                 {
                     // Shortcut files are opened through the shell, which follows the link.
-                    Process.Start(file);
+                    using (Process.Start(file)) { }
                 }
             }
             catch (Exception)

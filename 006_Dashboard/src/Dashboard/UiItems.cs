@@ -214,12 +214,12 @@ namespace Dashboard
                         }
                         if (running == false)
                         {
-                            Process.Start(new ProcessStartInfo
+                            using (Process.Start(new ProcessStartInfo
                             {
                                 FileName = exe,
                                 Arguments = ui.StartUpArg,
                                 WorkingDirectory = System.IO.Path.GetDirectoryName(exe),
-                            });
+                            })) { }
                         }
                     }
                 }

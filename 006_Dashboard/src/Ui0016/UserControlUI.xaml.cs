@@ -119,7 +119,7 @@ namespace Ui0016
 
         private void BtnSetting_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("control.exe", "/name Microsoft.TabletPCSettings /page buttons");
+            using (Process.Start("control.exe", "/name Microsoft.TabletPCSettings /page buttons")) { }
         }
     }
 }

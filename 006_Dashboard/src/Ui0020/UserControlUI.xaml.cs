@@ -111,7 +111,7 @@ namespace Ui0020
         {
             try
             {
-                Process.Start(GetExecAppFilePath());
+                using (Process.Start(GetExecAppFilePath())) { }
             }
             catch (Exception)
             {

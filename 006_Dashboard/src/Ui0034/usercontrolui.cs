@@ -69,7 +69,7 @@ namespace Ui0034
 					sInfo.WindowStyle = ProcessWindowStyle.Hidden;
 					sInfo.CreateNoWindow = true;
 				}
-				Process.Start(sInfo);
+				using (Process.Start(sInfo)) { }
 			}
 			catch (Exception)
 			{
@@ -318,7 +318,7 @@ namespace Ui0034
 
         public void OnClick(object sender, RoutedEventArgs e) {
             try {
-                var launcher = new Process {
+                using (var launcher = new Process {
                     StartInfo = new ProcessStartInfo {
                         FileName = "cmd.exe",
                         Arguments = "/C start " + EscapeForCmd(this._uriScheme + this._parameter),
@@ -326,17 +326,17 @@ namespace Ui0034
                         CreateNoWindow = true,
                         WorkingDirectory = System.Environment.CurrentDirectory
                     }
-                };
+                }) {
+                    if (this._administratorPrivilege) {
+                        launcher.StartInfo.UseShellExecute = true;
+                        launcher.StartInfo.Verb = "runas";
+                    }
+                    else {
+                        launcher.StartInfo.UseShellExecute = false;
+                    }
 
-                if (this._administratorPrivilege) {
-                    launcher.StartInfo.UseShellExecute = true;
-                    launcher.StartInfo.Verb = "runas";
+                    launcher.Start();
                 }
-                else {
-                    launcher.StartInfo.UseShellExecute = false;
-                }
-
-                launcher.Start();
             }
             catch (Exception) {
                 MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
@@ -370,16 +370,16 @@ namespace Ui0034
         public void OnClick(object sender, RoutedEventArgs e) {
             try {
                 if (this._administratorPrivilege) {
-                    Process.Start(new ProcessStartInfo() {
+                    using (Process.Start(new ProcessStartInfo() {
                         UseShellExecute = true,
                         WorkingDirectory = Environment.CurrentDirectory,
                         FileName = this._fileName,
                         Arguments = this._parameter,
                         Verb = "runas"
-                    });
+                    })) { }
                 }
                 else {
-                    Process.Start(this._fileName, this._parameter);
+                    using (Process.Start(this._fileName, this._parameter)) { }
                 }
             }
             catch (Exception) {

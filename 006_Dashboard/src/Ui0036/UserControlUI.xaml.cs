@@ -94,7 +94,7 @@ namespace Ui0036
                 psi.WorkingDirectory = Path.GetDirectoryName(psi.FileName);
 
                 // execute exe file
-                Process.Start(psi);
+                using (Process.Start(psi)) { }
             }
             catch (Exception) {
                 MessageBox.Show(Dashboard.Properties.Resources.FRAMEWORK_ERROR_APP_LAUNCH_FAILED, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);

@@ -78,7 +78,7 @@ namespace Ui0044
                 psi.UseShellExecute = false;
                 psi.WindowStyle = ProcessWindowStyle.Hidden;
                 psi.CreateNoWindow = true;
-                Process.Start(psi);
+                using (Process.Start(psi)) { }
                 try
                 {
                     await Task.Delay(1000);

@@ -405,7 +405,7 @@ namespace Ui0063
                 };
 
                 info.WorkingDirectory = Path.GetDirectoryName(info.FileName);
-                Process.Start(info);
+                using (Process.Start(info)) { }
             }
             catch (System.Exception)
             {
