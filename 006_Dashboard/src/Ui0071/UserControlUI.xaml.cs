@@ -361,7 +361,9 @@ namespace Ui0071
                         }
                         else
                         {
-                            radio.IsChecked = false;
+                            LoadedSuccess = false;
+                            (radio == btnLevelLow ? btnLevelHight : btnLevelLow).IsChecked = true;
+                            LoadedSuccess = true;
                             MessageBox.Show(Dashboard.Properties.Resources.UI0048_Msg_ChangeModeFail, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
                         }
                     }
