@@ -127,6 +127,10 @@ namespace Lorvolin.Tests
 
                 Assert.Equal(SlotStatus.Second, selector.SelectSlot(SlotStatus.Second));
                 Assert.Equal(0, eSim.Sets);
+
+                // A notice program still running after the two-second wait leaves the slot read.
+                File.WriteAllText(tool, "#!/bin/sh\nsleep 3\n");
+                Assert.True(selector.LoadSlot().IsSelectable);
             }
             finally
             {

@@ -95,6 +95,16 @@ namespace Lorvolin.Tests
             Assert.Equal(ActionId.DisplayOff, store.User.AssignRecords[1].SelectedActionId);
         }
 
+        [Fact]
+        public void Ui0061_RotationThatFailsToSaveIsUndone()
+        {
+            // No key is being edited, so the rotation has no record to be saved in.
+            var vm = new Ui0061ViewModel(new Ui0061Model(new FakeStore()));
+            vm.SetDisplayOrientationCommand.Execute(DisplayOrientation.Flipped180);
+            Assert.Equal(DisplayOrientation.RotateToRight90, vm.EditingDisplayOrientation.Value);
+            Assert.False(vm.IsConfigurating.Value);
+        }
+
         [Theory]
         [InlineData(null, false, false, false)]
         [InlineData(ExternalDisplayEnableFunction.WAL, false, true, true)]
