@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Lorvolin.Tests
 {
-    public class Issue8Tests
+    public class Ui0061Ui0065Tests
     {
         [Fact]
         public void Ui0061_RotateDisplayArgument()
@@ -145,7 +145,7 @@ namespace Lorvolin.Tests
     }
 
     // Ui0069 and Ui0072 over the CMiscDLL stand-in, whose values live in one settings file.
-    public class Issue8MiscTests
+    public class Ui0069Ui0072Tests
     {
         private static CMiscDLL Misc(params string[] lines)
         {

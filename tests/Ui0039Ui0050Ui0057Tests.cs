@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Lorvolin.Tests
 {
-    public class Issue7Tests
+    public class Ui0039Ui0050Ui0057Tests
     {
         [Fact]
         public void Ui0050Func_NoToolInstalled_ReportsAbsentAndFails()

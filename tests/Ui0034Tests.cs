@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Lorvolin.Tests
 {
-    public class Issue5Tests
+    public class Ui0034Tests
     {
         static string App(string file, int priority, bool display, string title) =>
             $"<UiAppsInfo><ExecuteFile>{file}</ExecuteFile><Title>{title}</Title><Priority>{priority}</Priority><Display>{display.ToString().ToLower()}</Display></UiAppsInfo>";
