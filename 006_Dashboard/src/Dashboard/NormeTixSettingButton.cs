@@ -17,7 +17,7 @@ namespace Dashboard
 
         static NormeTixSettingButton()
         {
-            SelectedProperty = DependencyProperty.Register("Selected", typeof(bool), typeof(NormeTixSettingButton), new UIPropertyMetadata((bool)false));
+            SelectedProperty = DependencyProperty.Register("Selected", typeof(bool), typeof(NormeTixSettingButton), new UIPropertyMetadata(false));
         }
 
         public bool Selected

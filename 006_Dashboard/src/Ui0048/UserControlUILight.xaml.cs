@@ -413,7 +413,7 @@ namespace Ui0048
                                 }
                             }
                         }
-                        _lastMode = (object)sender;
+                        _lastMode = sender;
 
                         _dispatcherTimer.Start();
                     }
