@@ -1540,36 +1540,37 @@ namespace Ui0032
 
             try
             {
-                System.Diagnostics.Process hProc = new System.Diagnostics.Process();
-
-                if (!fRunAsProcFlg)
+                using (System.Diagnostics.Process hProc = new System.Diagnostics.Process())
                 {
-                    hProc.StartInfo.FileName = m_strDevCtrl_FullPath;
-                    hProc.StartInfo.WorkingDirectory = "";
-                    hProc.StartInfo.Arguments = Arguments;
-                    hProc.StartInfo.Verb = null;
-                }
-                else
-                {
-                    hProc.StartInfo.FileName = m_strDevCtrlSet_FullPath;
-                    hProc.StartInfo.WorkingDirectory = "";
-                    hProc.StartInfo.Arguments = Arguments;
-                    hProc.StartInfo.Verb = "runas";
-                }
-
-                if (System.IO.File.Exists(hProc.StartInfo.FileName))
-                {
-                    try
+                    if (!fRunAsProcFlg)
                     {
-                        hProc.Start();
-
-                        hProc.WaitForExit(WAIT_VALUE_FOR_TARGET_APP_EXIT);
-
-                        iExitCode = hProc.ExitCode;
+                        hProc.StartInfo.FileName = m_strDevCtrl_FullPath;
+                        hProc.StartInfo.WorkingDirectory = "";
+                        hProc.StartInfo.Arguments = Arguments;
+                        hProc.StartInfo.Verb = null;
                     }
-                    catch (System.Exception e)
+                    else
                     {
-                        // Do Nothing...
+                        hProc.StartInfo.FileName = m_strDevCtrlSet_FullPath;
+                        hProc.StartInfo.WorkingDirectory = "";
+                        hProc.StartInfo.Arguments = Arguments;
+                        hProc.StartInfo.Verb = "runas";
+                    }
+
+                    if (System.IO.File.Exists(hProc.StartInfo.FileName))
+                    {
+                        try
+                        {
+                            hProc.Start();
+
+                            hProc.WaitForExit(WAIT_VALUE_FOR_TARGET_APP_EXIT);
+
+                            iExitCode = hProc.ExitCode;
+                        }
+                        catch (System.Exception e)
+                        {
+                            // Do Nothing...
+                        }
                     }
                 }
             }
