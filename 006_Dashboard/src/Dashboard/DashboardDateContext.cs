@@ -619,7 +619,7 @@ namespace Dashboard
                     _StyleTextFontSizeSubTitle = MinHeight * 0.018437500;
                     _StyleTextFontSizeBig = MinHeight * 0.02437500;
                     _StyleTextFontSizeNormal = MinHeight * 0.016562499999999997;
-                    _StyleTextFontSizeSmall = MinHeight * 45 / 2560;
+                    _StyleTextFontSizeSmall = MinHeight * 9 / 640;
 
                     _StyleTextFontSizeUi0061Type1Icon = MinHeight * 0.0240625;
                     _StyleTextFontSizeUi0061Type2Icon = MinHeight * 0.0240625 * KeyIconRatioToButtonIcon;
