@@ -8,11 +8,16 @@ namespace Ui0029
         // main window of a wtoolbox.exe running in this session, or Zero
         public static IntPtr FindWirelessToolbox()
         {
-            int sessionId = Process.GetCurrentProcess().SessionId;
+            int sessionId;
+            using (var current = Process.GetCurrentProcess())
+                sessionId = current.SessionId;
             foreach (var p in Process.GetProcessesByName("wtoolbox"))
             {
-                if (p.SessionId == sessionId && p.MainWindowHandle != IntPtr.Zero)
-                    return p.MainWindowHandle;
+                using (p)
+                {
+                    if (p.SessionId == sessionId && p.MainWindowHandle != IntPtr.Zero)
+                        return p.MainWindowHandle;
+                }
             }
             return IntPtr.Zero;
         }
