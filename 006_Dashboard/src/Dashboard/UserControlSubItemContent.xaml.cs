@@ -265,8 +265,9 @@ namespace Dashboard
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        System.Diagnostics.Trace.WriteLine(ex.ToString());
                     }
                 }
 
