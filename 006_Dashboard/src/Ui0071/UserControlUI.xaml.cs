@@ -50,19 +50,9 @@ namespace Ui0071
                         return;
                     }
 
-                    switch (iLid_Mode)
+                    if (!CheckModeButton(iLid_Mode))
                     {
-                        case LIDMgrLibDef.LID_MODE.LIDMODE_QUICK:
-                            btnJustNow.IsChecked = true;
-                            break;
-                        case LIDMgrLibDef.LID_MODE.LIDMODE_DELAY:
-                            btnTimeLag.IsChecked = true;
-                            break;
-                        case LIDMgrLibDef.LID_MODE.LIDMODE_DISABLE:
-                            btnNever.IsChecked = true;
-                            break;
-                        default:
-                            return;
+                        return;
                     }
 
                     switch (iLid_Timelag)
@@ -124,6 +114,28 @@ namespace Ui0071
         }
 
         /// <summary>
+        /// Checks the radio button of the given lid mode; false for a mode that has none.
+        /// </summary>
+        private bool CheckModeButton(LIDMgrLibDef.LID_MODE mode)
+        {
+            switch (mode)
+            {
+                case LIDMgrLibDef.LID_MODE.LIDMODE_QUICK:
+                    btnJustNow.IsChecked = true;
+                    break;
+                case LIDMgrLibDef.LID_MODE.LIDMODE_DELAY:
+                    btnTimeLag.IsChecked = true;
+                    break;
+                case LIDMgrLibDef.LID_MODE.LIDMODE_DISABLE:
+                    btnNever.IsChecked = true;
+                    break;
+                default:
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// デフォルトへ戻す
         /// </summary>
         /// <returns></returns>
@@ -140,19 +152,9 @@ namespace Ui0071
                 return false;
             }
 
-            switch (iLid_Mode)
+            if (!CheckModeButton(iLid_Mode))
             {
-                case LIDMgrLibDef.LID_MODE.LIDMODE_QUICK:
-                    btnJustNow.IsChecked = true;
-                    break;
-                case LIDMgrLibDef.LID_MODE.LIDMODE_DELAY:
-                    btnTimeLag.IsChecked = true;
-                    break;
-                case LIDMgrLibDef.LID_MODE.LIDMODE_DISABLE:
-                    btnNever.IsChecked = true;
-                    break;
-                default:
-                    return false;
+                return false;
             }
 
             switch (iLid_Timelag)
@@ -299,20 +301,7 @@ namespace Ui0071
                             if (_lidmgrDll.GetLastMode(ref eLast_Mode))
                             {
                                 LoadedSuccess = false;
-                                switch (eLast_Mode)
-                                {
-                                    case LIDMgrLibDef.LID_MODE.LIDMODE_QUICK:
-                                        btnJustNow.IsChecked = true;
-                                        break;
-                                    case LIDMgrLibDef.LID_MODE.LIDMODE_DELAY:
-                                        btnTimeLag.IsChecked = true;
-                                        break;
-                                    case LIDMgrLibDef.LID_MODE.LIDMODE_DISABLE:
-                                        btnNever.IsChecked = true;
-                                        break;
-                                    default:
-                                        break;
-                                }
+                                CheckModeButton(eLast_Mode);
                                 LoadedSuccess = true;
                             }
                             MessageBox.Show(Dashboard.Properties.Resources.UI0048_Msg_ChangeModeFail, Dashboard.Properties.Resources.FRAMEWORK_APP_NAME, MessageBoxButton.OK);
